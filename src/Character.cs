@@ -30,7 +30,7 @@ public class Character : UISpriteHelper
 	public Placement placement = null;
 	public MenuOption options = null;
 	
-	public CharacterType type = CharacterType.NotSet;
+	public CharacterType type = null;
 	public int expression = 0;
 	public bool moving = false;
 	public bool rendering = false;

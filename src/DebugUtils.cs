@@ -165,6 +165,22 @@ public partial class DebugUtils : MonoBehaviour
 
     }
 
+    /// <summary>
+    /// Draws a button at pos, then moves pos down by one button, to the next column at the
+    /// screen's bottom.
+    /// </summary>
+    bool DrawButton(string text, ref Vector2 pos, Vector2 size)
+    {
+        bool pressed = GUI.Button(new Rect(pos.x, pos.y, size.x, size.y), text);
+        pos.y += size.y;
+        if (pos.y + size.y > Screen.height)
+        {
+            pos.y = 0;
+            pos.x += size.x;
+        }
+        return pressed;
+    }
+
     bool wasButtonDown = false;
     Vector2 mousePos = new Vector2(0, 0);
 }

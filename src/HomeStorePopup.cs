@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Priralin;
-using Priralin.XInput;
 
 using LitJson;
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Priralin;
-using Priralin.XInput;
 
 /// <summary>
 /// Mall hub: walking a character to a command opens a shop popup, and any other command fades out

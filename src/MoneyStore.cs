@@ -1,6 +1,5 @@
 using UnityEngine;
 using Priralin;
-using Priralin.XInput;
 
 /// <summary>
 /// Currency bank. Tab 0 sells Love through IAP, tab 1 trades Love for Charm, and tab 2 restores

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Priralin;
-using Priralin.XInput;
 
 /// <summary>
 /// Date shop. Lists character types up to topTypeIdx whose type matches the tab, and buying one

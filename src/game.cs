@@ -1310,9 +1310,9 @@ public game()
 	{
         if(firstUpdate)
         {
-            DebugMenu.AddMenuOption(DebugMenuGetCoins, "Game"); 
-            DebugMenu.AddMenuOption(DebugMenuSoundOnOff, "Game");       
-            DebugMenu.AddMenuOption(DebugMenuMusicOnOff, "Game");
+            DebugUtils.AddMenuOption(DebugMenuGetCoins); 
+            DebugUtils.AddMenuOption(DebugMenuSoundOnOff);       
+            DebugUtils.AddMenuOption(DebugMenuMusicOnOff);
 
             firstUpdate = false;
         }

@@ -1,0 +1,62 @@
+using UnityEngine;
+using Priralin;
+
+/// <summary>
+/// Stuff shop: hats, glasses and boards bought onto the pet that walked in.
+/// </summary>
+public class AccessoryStore : HomeStorePopup
+{
+    public AccessoryStore(Character ch, GameScreen sc, int are = 0) : base(ch, sc, are)
+    {
+        areaNames = new string[numTabs];
+        areaNames[0] = "Hats";
+        areaNames[1] = "Glasses";
+        areaNames[2] = "Board";
+
+        AddControls();
+
+        StartSlideIn();
+    }
+
+    public override void AddControls()
+    {
+        base.AddControls();
+        homeText[0].text = "Wardrobe " + Characters.The().WardrobeContents() + "/" + Wardrobe.capacity;
+    }
+
+    public override bool CheckPressedAffordable(int idx)
+    {
+        int studs = game.Charm;
+        int mod = storeInfos[idx].cost;
+
+        if (mod < 0) {
+            studs = game.Love;
+            mod = -mod;
+        }
+
+        return (mod <= studs);
+    }
+
+    public override bool PressedIdx(int idx)
+    {
+        if (state != 2) { return false; }
+
+        StoreItemInfo info = storeInfos[idx];
+
+        if (CheckPressedAffordable(idx)) {
+
+            if (info.cost < 0) {
+                game.Love += info.cost;
+            }
+            else {
+                game.Charm -= info.cost;
+            }
+
+            Characters.The().PurchaseAccessory(info.name, info.areas, area, info.id, info.level, info.tints[info.tintChoice], theChar);
+            SoundManager.The().PlaySFX(3, 1f, true);
+            Debug.Log(theChar.name + " wears " + info.name + ": gear " + theChar.gearStrength + "/" + theChar.gearIntelligence + "/" + theChar.gearAgility + "/" + theChar.gearConfidence);
+        }
+
+        return true;
+    }
+}

@@ -1,0 +1,148 @@
+using Priralin;
+using UnityEngine;
+
+/// <summary>
+/// The climb game: the pet bounces up platforms drawn from its climb level, steered by tilt.
+/// The camera follows the best height; platforms left below it are laid again above the top
+/// one. Falling below the camera ends the date, with stars for the height reached.
+/// </summary>
+public class ClimbScreen : GameScreen
+{
+    public const int NUM_PLATFORMS = 100;
+    // Height units per screen height.
+    public const float UNITS_PER_SCREEN = 10f;
+    // Where the best height shows, up from the bottom of the screen.
+    public const float CAMERA_LEAD = 0.3f;
+
+    public bool bAgain;
+    public int rarity;
+
+    public Platform[] platforms = new Platform[NUM_PLATFORMS];
+    public float heightLocked;
+    public float bestHeight;
+    public float topY;
+    public float topX;
+    public CharacterControl_Climb control;
+    public Character cha;
+    public LevelProgress prog;
+    public bool over;
+    public UIControl_Container root;
+
+    public override void OnActivate()
+    {
+        root = UISystem.CreateControl<UIControl_Container>("gameHUD");
+        game.The.ui.Add<UIControl_Container>(root, true);
+    }
+
+    public override void OnDeactivate()
+    {
+        if (control != null)
+        {
+            control.Cleanup();
+            control = null;
+        }
+        game.The.ui.Remove(root);
+    }
+
+    public void NewGame(Character ch)
+    {
+        cha = ch;
+        prog = cha.levelProg[game.SCREEN_CLIMB];
+        prog.StartLastLevel();
+        Debug.Log("Climb level " + prog.currentLevel);
+
+        control = new CharacterControl_Climb(cha, this);
+        control.Initialise();
+        control.position = new Vector2(CharacterControl_Climb.X_POS, 0.3f);
+        over = false;
+
+        topY = 0.1f;
+        topX = 0.3f;
+        heightLocked = -1f;
+        bestHeight = topY + control.platformAdjust + CharacterControl_Climb.PLATFORM_BOUNDS;
+        platforms[0] = new Platform();
+        platforms[0].position = new Vector2(topX, topY);
+        platforms[0].width = 0.4f;
+        for (int i = 1; i < NUM_PLATFORMS; i++)
+        {
+            platforms[i] = new Platform();
+            LayPlatform(platforms[i]);
+        }
+    }
+
+    /// <summary>
+    /// Lays p above the top platform, within a jump, drifting sideways; springs and a few
+    /// rockets among them.
+    /// </summary>
+    void LayPlatform(Platform p)
+    {
+        float dif = prog.GetDifficulty();
+        topY += Mathf.Min(0.45f, prog.NextFloat(0.15f, 0.3f + 0.1f * dif));
+        p.width = prog.NextFloat(0.15f, 0.35f) / (1f + dif);
+        topX += prog.NextFloat(-0.3f, 0.3f);
+        p.position = new Vector2(topX, topY);
+        float kind = prog.NextFloat();
+        p.kind = kind < 0.03f ? Platform.KIND_ROCKET : (kind < 0.15f ? Platform.KIND_SPRING : Platform.KIND_PLAIN);
+    }
+
+    public float PosOffset()
+    {
+        return control.position.x - CharacterControl_Climb.X_POS;
+    }
+
+    public float PosYOffset()
+    {
+        return bestHeight - CAMERA_LEAD;
+    }
+
+    Platform Standing()
+    {
+        return Platform.Under(platforms, control.position, control.platformExtraWidth, control.platformAdjust + CharacterControl_Climb.PLATFORM_BOUNDS);
+    }
+
+    public bool CheckSpring()
+    {
+        Platform p = Standing();
+        return p != null && p.kind == Platform.KIND_SPRING;
+    }
+
+    public bool CheckRocketJump()
+    {
+        Platform p = Standing();
+        return p != null && p.kind == Platform.KIND_ROCKET;
+    }
+
+    public override bool Update(float elapsed)
+    {
+        if (base.Update(elapsed) || control == null || over)
+        {
+            return true;
+        }
+
+        control.Update(elapsed);
+
+        // A take-off this frame: the pet stood on a platform.
+        if (control.currentJumpTime == 0 && control.position.y > bestHeight)
+        {
+            bestHeight = control.position.y;
+        }
+
+        foreach (Platform p in platforms)
+        {
+            if (p.position.y < PosYOffset() - 0.1f)
+            {
+                LayPlatform(p);
+            }
+        }
+
+        float height = bestHeight * UNITS_PER_SCREEN;
+        root.FindControl<UIControl_Label>("scoreText", true).text = "" + (int)height + " m";
+
+        if (control.position.y < PosYOffset())
+        {
+            over = true;
+            DateOver(cha, game.SCREEN_CLIMB, game.CalcStarCountHeight(height, cha.charId));
+        }
+        return false;
+    }
+}

@@ -1,0 +1,185 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Base of every screen: activation hooks, the fade in and out, and the end of a date that the
+/// four minigames share.
+/// </summary>
+public class GameScreen
+{
+    public string rootName = string.Empty;
+
+    public float fadeTimer = -1f;
+    public float fadeTime = 0f;
+    public int fadeOption = -1;
+    public bool fadingOut = false;
+
+    // The pet to take back to the games room once a date has faded out, or -1.
+    public int dateOverChar = -1;
+
+    public virtual void Init()
+    {
+    }
+
+    public virtual void OnActivate()
+    {
+    }
+
+    public virtual void OnDeactivate()
+    {
+    }
+
+    /// <summary>
+    /// Runs the fade; true when a fade out has finished this frame and handed on to another
+    /// screen, so the caller does nothing more this frame.
+    /// </summary>
+    public virtual bool Update(float elapsed)
+    {
+        if (fadeTimer < 0)
+        {
+            return false;
+        }
+
+        fadeTimer -= elapsed;
+        if (fadeTimer >= 0 || !fadingOut)
+        {
+            return false;
+        }
+
+        fadingOut = false;
+        OnFadedOut(fadeOption);
+        return true;
+    }
+
+    public virtual void OnGUI()
+    {
+    }
+
+    public virtual void OnApplicationFocus(bool gained)
+    {
+    }
+
+    public virtual void OnApplicationPause(bool pause)
+    {
+        if (pause)
+        {
+            game.ReScheduleNotifications();
+        }
+    }
+
+    public virtual void OnScreenResChanged()
+    {
+    }
+
+    public virtual void StatsChanged()
+    {
+    }
+
+    public void FadeIn(float time, int option)
+    {
+        fadeTime = time;
+        fadeTimer = time;
+        fadeOption = option;
+        fadingOut = false;
+    }
+
+    /// <summary>
+    /// After time seconds, OnFadedOut(option).
+    /// </summary>
+    public void FadeOut(float time, int option)
+    {
+        fadeTime = time;
+        fadeTimer = time;
+        fadeOption = option;
+        fadingOut = true;
+    }
+
+    /// <summary>
+    /// False when the screen itself has to act on the option.
+    /// </summary>
+    public virtual bool OnFadedOut(int option)
+    {
+        if (dateOverChar < 0)
+        {
+            return false;
+        }
+
+        int charId = dateOverChar;
+        dateOverChar = -1;
+        game.GoToGamesRoom(charId);
+        return true;
+    }
+
+    public virtual void RemoveControls()
+    {
+    }
+
+    public virtual void Cleanup()
+    {
+    }
+
+    public virtual void ForceMove(Vector2 pos)
+    {
+    }
+
+    public virtual void RemoveCharPopup()
+    {
+    }
+
+    public virtual void AddMoneyStorePopup(int area, bool fromStore)
+    {
+    }
+
+    /// <summary>
+    /// Ends a date in minigame gameIdx with the stars earned: jingle, level progress, fun and the
+    /// played day, XP and love level, a present when there are stars, then back to the games
+    /// room.
+    /// </summary>
+    public void DateOver(Character cha, int gameIdx, int stars)
+    {
+        Debug.Log("Date over: " + stars + " stars");
+        SoundManager.The().PlayBackground(stars > 0 ? 6 : 7, 0, game.MUSIC_VOLUME, false);
+
+        if (stars > 0 && cha.levelProg[gameIdx].LevelCompleted())
+        {
+            Debug.Log("Level " + cha.levelProg[gameIdx].LevelComplete + " completed");
+        }
+
+        cha.fun = 1;
+        PlayerPrefs.SetInt("PlayedDay_" + ((int)DateTime.Now.DayOfWeek) + "_" + cha.charId, game.GetDaysFromTick());
+
+        cha.xp += stars;
+        int target = game.CalcXPTargetFromLevel(cha.level);
+        while (cha.xp >= target)
+        {
+            cha.xp -= target;
+            cha.level++;
+            target = game.CalcXPTargetFromLevel(cha.level);
+            Debug.Log(cha.name + " reached Love Level " + cha.level);
+        }
+        Debug.Log("XP " + cha.xp + "/" + target);
+
+        if (stars > 0)
+        {
+            int present = cha.GetPresentContent();
+            if (present == 11000)
+            {
+                Accessory acc = cha.CreateFoundAccessory();
+                Debug.Log("Present: " + (acc == null ? "nothing" : acc.name));
+            }
+            else if (present > 0)
+            {
+                game.Charm += present;
+                Debug.Log("Present: " + present + " Charm");
+            }
+            else
+            {
+                game.Love += -present;
+                Debug.Log("Present: " + (-present) + " Love");
+            }
+        }
+
+        dateOverChar = cha.charId;
+        FadeOut(2f, 0);
+    }
+}

@@ -1,0 +1,5 @@
+public class Wardrobe
+{
+    // How many accessories the wardrobe holds.
+    public static int capacity = 20;
+}

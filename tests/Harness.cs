@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using Priralin;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the game as the start does: one game object with game and DebugUtils, Start, then
+/// frames of Update and OnGUI.
+/// </summary>
+public static class Harness
+{
+    public static GameObject host;
+
+    // Starts the game on the given prefs (wiped when null) and plays frames until it is home.
+    public static void Start(Dictionary<string, int> prefs = null, int pets = 0)
+    {
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetInt("Prefs_Version", game.PREFS_VERSION);
+        if (prefs != null)
+        {
+            PlayerPrefs.DeleteAll();
+            foreach (KeyValuePair<string, int> p in prefs)
+                PlayerPrefs.SetInt(p.Key, p.Value);
+        }
+        Input.mouseButtons[0] = false;
+        Input.acceleration = new Vector3(0, 0, 0);
+        Screen.width = 1024;
+        Screen.height = 768;
+        Time.deltaTime = 1f / 30f;
+
+        host = new GameObject("game");
+        host.AddComponent<game>();
+        host.AddComponent<DebugUtils>();
+        host.SendMessage("Start");
+        for (int i = 0; i < pets; i++)
+            game.CreateNewCharacter(i, "Pet" + i);
+        Characters.The().RefreshCharacters();
+        Frames(40);
+    }
+
+    public static void Frames(int n)
+    {
+        for (int i = 0; i < n; i++)
+        {
+            GUI.NewFrame();
+            host.SendMessage("Update");
+            host.SendMessage("OnGUI");
+            Time.time += Time.deltaTime;
+        }
+    }
+
+    // Frames until the current screen is of type T (at most max).
+    public static void FramesUntil<T>(int max = 600) where T : GameScreen
+    {
+        for (int i = 0; i < max && !(game.CurrentScreen is T); i++)
+            Frames(1);
+        Assert.IsType<T>(game.CurrentScreen);
+    }
+
+    public static T Find<T>(string id) where T : UIControl0
+    {
+        return game.The.ui.FindControl<T>(id, true);
+    }
+
+    public static void Tap(string id, int frames = 2)
+    {
+        UIControl_Button b = Find<UIControl_Button>(id);
+        if (b == null)
+            b = Find<UIControl_Container>(id).FindControl<UIControl_Button>(true);
+        b.Press();
+        Frames(frames);
+    }
+}
