@@ -63,6 +63,7 @@ public class ClimbScreen : GameScreen
         platforms[0] = new Platform();
         platforms[0].position = new Vector2(topX, topY);
         platforms[0].width = 0.4f;
+        platforms[0].drift = 0.05f;
         for (int i = 1; i < NUM_PLATFORMS; i++)
         {
             platforms[i] = new Platform();
@@ -71,16 +72,17 @@ public class ClimbScreen : GameScreen
     }
 
     /// <summary>
-    /// Lays p above the top platform, within a jump, drifting sideways; springs and a few
-    /// rockets among them.
+    /// Lays p above the top platform, within a jump and near it sideways; springs and a few
+    /// rockets among them. Each drifts from side to side, faster with the difficulty.
     /// </summary>
     void LayPlatform(Platform p)
     {
         float dif = prog.GetDifficulty();
         topY += Mathf.Min(0.45f, prog.NextFloat(0.15f, 0.3f + 0.1f * dif));
-        p.width = prog.NextFloat(0.15f, 0.35f) / (1f + dif);
-        topX += prog.NextFloat(-0.3f, 0.3f);
+        p.width = prog.NextFloat(0.2f, 0.4f) / (1f + dif);
+        topX = Mathf.Max(0f, Mathf.Min(1f - p.width, topX + prog.NextFloat(-0.2f, 0.2f)));
         p.position = new Vector2(topX, topY);
+        p.drift = prog.NextFloat(-0.1f, 0.1f) * (1f + dif);
         float kind = prog.NextFloat();
         p.kind = kind < 0.03f ? Platform.KIND_ROCKET : (kind < 0.15f ? Platform.KIND_SPRING : Platform.KIND_PLAIN);
     }
@@ -129,6 +131,11 @@ public class ClimbScreen : GameScreen
 
         foreach (Platform p in platforms)
         {
+            p.position.x += p.drift * elapsed;
+            if (p.position.x < 0f || p.position.x + p.width > 1f)
+            {
+                p.drift = -p.drift;
+            }
             if (p.position.y < PosYOffset() - 0.1f)
             {
                 LayPlatform(p);

@@ -12,6 +12,8 @@ public class Platform
     public Vector2 position;
     public float width;
     public int kind = KIND_PLAIN;
+    // Sideways speed in screen widths a second (the climb's platforms drift).
+    public float drift;
 
     /// <summary>
     /// The platform a pet at pos stands on (standOffset above its top), or null.
