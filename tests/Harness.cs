@@ -59,6 +59,16 @@ public static class Harness
         Assert.IsType<T>(game.CurrentScreen);
     }
 
+    // A tap at x, y in screen fractions from the top-left.
+    public static void Touch(float x, float y)
+    {
+        Input.mousePosition = new Vector3(x * Screen.width, (1f - y) * Screen.height, 0);
+        Input.mouseButtons[0] = true;
+        Frames(1);
+        Input.mouseButtons[0] = false;
+        Frames(1);
+    }
+
     public static T Find<T>(string id) where T : UIControl0
     {
         return game.The.ui.FindControl<T>(id, true);
