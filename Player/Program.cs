@@ -6,11 +6,12 @@ using System.Globalization;
 using Priralin;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
-	static GameObject host;
+	public static GameObject host;
 
-	static void Main()
+	// Sets up the screen and the game object, and starts the game.
+	public static void Boot()
 	{
 		Screen.width = 1024;
 		Screen.height = 768;
@@ -20,6 +21,11 @@ static class Program
 		host.AddComponent<game>();
 		host.AddComponent<DebugUtils>();
 		host.SendMessage("Start");
+	}
+
+	static void Main()
+	{
+		Boot();
 
 		string line;
 		while ((line = Console.ReadLine()) != null)
@@ -84,7 +90,7 @@ static class Program
 		}
 	}
 
-	static void Frame()
+	public static void Frame()
 	{
 		GUI.NewFrame();
 		host.SendMessage("Update");

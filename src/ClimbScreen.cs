@@ -1,4 +1,3 @@
-using Priralin;
 using UnityEngine;
 
 /// <summary>
@@ -6,7 +5,7 @@ using UnityEngine;
 /// The camera follows the best height; platforms left below it are laid again above the top
 /// one. Falling below the camera ends the date, with stars for the height reached.
 /// </summary>
-public class ClimbScreen : GameScreen
+public class ClimbScreen : MiniGameScreen
 {
     public const int NUM_PLATFORMS = 100;
     // Height units per screen height.
@@ -14,47 +13,23 @@ public class ClimbScreen : GameScreen
     // Where the best height shows, up from the bottom of the screen.
     public const float CAMERA_LEAD = 0.3f;
 
-    public bool bAgain;
-    public int rarity;
-
     public Platform[] platforms = new Platform[NUM_PLATFORMS];
     public float heightLocked;
     public float bestHeight;
     public float topY;
     public float topX;
     public CharacterControl_Climb control;
-    public Character cha;
-    public LevelProgress prog;
-    public bool over;
-    public UIControl_Container root;
 
-    public override void OnActivate()
+    public ClimbScreen() : base(game.SCREEN_CLIMB)
     {
-        root = UISystem.CreateControl<UIControl_Container>("gameHUD");
-        game.The.ui.Add<UIControl_Container>(root, true);
-    }
-
-    public override void OnDeactivate()
-    {
-        if (control != null)
-        {
-            control.Cleanup();
-            control = null;
-        }
-        game.The.ui.Remove(root);
     }
 
     public void NewGame(Character ch)
     {
-        cha = ch;
-        prog = cha.levelProg[game.SCREEN_CLIMB];
-        prog.StartLastLevel();
-        Debug.Log("Climb level " + prog.currentLevel);
-
+        StartDate(ch);
         control = new CharacterControl_Climb(cha, this);
         control.Initialise();
         control.position = new Vector2(CharacterControl_Climb.X_POS, 0.3f);
-        over = false;
 
         topY = 0.1f;
         topX = 0.3f;
@@ -116,7 +91,7 @@ public class ClimbScreen : GameScreen
 
     public override bool Update(float elapsed)
     {
-        if (base.Update(elapsed) || control == null || over)
+        if (base.Update(elapsed) || over)
         {
             return true;
         }
@@ -143,12 +118,11 @@ public class ClimbScreen : GameScreen
         }
 
         float height = bestHeight * UNITS_PER_SCREEN;
-        root.FindControl<UIControl_Label>("scoreText", true).text = "" + (int)height + " m";
+        SetScore("" + (int)height + " m");
 
         if (control.position.y < PosYOffset())
         {
-            over = true;
-            DateOver(cha, game.SCREEN_CLIMB, game.CalcStarCountHeight(height, cha.charId));
+            EndDate(game.CalcStarCountHeight(height, cha.charId));
         }
         return false;
     }

@@ -1,4 +1,3 @@
-using Priralin;
 using UnityEngine;
 
 /// <summary>
@@ -6,50 +5,26 @@ using UnityEngine;
 /// Platforms that leave the left edge are laid again past the rightmost one. Falling below the
 /// screen ends the date, with stars for the distance run.
 /// </summary>
-public class JumpScreen : GameScreen
+public class JumpScreen : MiniGameScreen
 {
     public const int NUM_PLATFORMS = 40;
     // Distance units per screen width.
     public const float UNITS_PER_SCREEN = 10f;
 
-    public bool bAgain;
-    public int rarity;
-
     public Platform[] platforms = new Platform[NUM_PLATFORMS];
     public CharacterControl_Jump control;
-    public Character cha;
-    public LevelProgress prog;
     public float nextX;
-    public bool over;
-    public UIControl_Container root;
 
-    public override void OnActivate()
+    public JumpScreen() : base(game.SCREEN_JUMP)
     {
-        root = UISystem.CreateControl<UIControl_Container>("gameHUD");
-        game.The.ui.Add<UIControl_Container>(root, true);
-    }
-
-    public override void OnDeactivate()
-    {
-        if (control != null)
-        {
-            control.Cleanup();
-            control = null;
-        }
-        game.The.ui.Remove(root);
     }
 
     public void NewGame(Character ch)
     {
-        cha = ch;
-        prog = cha.levelProg[game.SCREEN_JUMP];
-        prog.StartLastLevel();
-        Debug.Log("Jump level " + prog.currentLevel);
-
+        StartDate(ch);
         control = new CharacterControl_Jump(cha, this);
         control.Initialise();
         control.position = new Vector2(0f, 0.3f);
-        over = false;
 
         // The first platform is long and low, under the start.
         platforms[0] = new Platform();
@@ -94,7 +69,7 @@ public class JumpScreen : GameScreen
 
     public override bool Update(float elapsed)
     {
-        if (base.Update(elapsed) || control == null || over)
+        if (base.Update(elapsed) || over)
         {
             return true;
         }
@@ -110,12 +85,11 @@ public class JumpScreen : GameScreen
         }
 
         float dist = control.position.x * UNITS_PER_SCREEN;
-        root.FindControl<UIControl_Label>("scoreText", true).text = "" + (int)dist + " m";
+        SetScore("" + (int)dist + " m");
 
         if (control.position.y < 0)
         {
-            over = true;
-            DateOver(cha, game.SCREEN_JUMP, game.CalcStarCountDist(dist, cha.charId));
+            EndDate(game.CalcStarCountDist(dist, cha.charId));
         }
         return false;
     }

@@ -6,61 +6,42 @@ using UnityEngine;
 /// The simon game: each round adds a pad drawn from the pet's simon level to the sequence and
 /// plays it; the player taps it back. A whole round scores 1; a wrong pad ends the date.
 /// </summary>
-public class SimonScreen : GameScreen
+public class SimonScreen : MiniGameScreen
 {
     public const int NUM_PADS = 4;
     public static readonly int[] PAD_NOTES = { 0, 3, 5, 8 };
 
-    public bool bAgain;
-    public int rarity;
-
-    public Character cha;
-    public LevelProgress prog;
     public List<int> sequence = new List<int>();
     public int played;
     public int entered;
     public float playTimer;
     public int score;
-    public bool over = true;
-    public UIControl_Container root;
     public UIControl_Button[] pads = new UIControl_Button[NUM_PADS];
+
+    public SimonScreen() : base(game.SCREEN_SIMON)
+    {
+        hudName = "simonRoot";
+    }
 
     public override void OnActivate()
     {
-        root = UISystem.CreateControl<UIControl_Container>("simonRoot");
-        game.The.ui.Add<UIControl_Container>(root, true);
+        base.OnActivate();
         for (int i = 0; i < NUM_PADS; i++)
         {
             pads[i] = root.FindControl<UIControl_Button>("pad" + i, true);
         }
     }
 
-    public override void OnDeactivate()
-    {
-        cha.StopRendering();
-        game.The.ui.Remove(root);
-    }
-
     public void NewGame(Character ch)
     {
-        cha = ch;
-        prog = cha.levelProg[game.SCREEN_SIMON];
-        prog.StartLastLevel();
-        Debug.Log("Simon level " + prog.currentLevel);
-
+        StartDate(ch);
         cha.position = new Vector2(0.05f, 0.5f);
         cha.StartRendering(false);
 
         sequence.Clear();
         score = 0;
-        over = false;
-        SetScore();
+        SetScore("0");
         NextRound();
-    }
-
-    void SetScore()
-    {
-        root.FindControl<UIControl_Label>("scoreText", true).text = "" + score;
     }
 
     void NextRound()
@@ -108,8 +89,7 @@ public class SimonScreen : GameScreen
             if (i != sequence[entered])
             {
                 TunePlayer.PlayNote(-101, game.MUSIC_VOLUME, 0);
-                over = true;
-                DateOver(cha, game.SCREEN_SIMON, game.CalcStarCountSimon(score, cha.charId));
+                EndDate(game.CalcStarCountSimon(score, cha.charId));
                 return false;
             }
             TunePlayer.PlayNote(PAD_NOTES[i], game.MUSIC_VOLUME, 0);
@@ -117,7 +97,7 @@ public class SimonScreen : GameScreen
             if (entered == sequence.Count)
             {
                 score++;
-                SetScore();
+                SetScore("" + score);
                 NextRound();
             }
             return false;

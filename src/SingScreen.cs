@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Priralin;
 using UnityEngine;
 
 /// <summary>
@@ -8,7 +7,7 @@ using UnityEngine;
 /// past or a tap on nothing is a miss, and the third miss ends the date. The score is the time
 /// survived, in hundredths of a second.
 /// </summary>
-public class SingScreen : GameScreen
+public class SingScreen : MiniGameScreen
 {
     public const int MAX_MISSES = 3;
     // The hit line, and the window around it, as fractions of the fretboard height.
@@ -22,24 +21,15 @@ public class SingScreen : GameScreen
         public UISpriteHelper sprite = new UISpriteHelper();
     }
 
-    public bool bAgain;
-    public int rarity;
-
-    public Character cha;
-    public LevelProgress prog;
     public List<Note> notes = new List<Note>();
     public float time;
     public float noteTimer;
     public int misses;
     public int score;
-    public bool over = true;
-    public UIControl_Container root;
     bool wasDown;
 
-    public override void OnActivate()
+    public SingScreen() : base(game.SCREEN_SING)
     {
-        root = UISystem.CreateControl<UIControl_Container>("gameHUD");
-        game.The.ui.Add<UIControl_Container>(root, true);
     }
 
     public override void OnDeactivate()
@@ -49,17 +39,12 @@ public class SingScreen : GameScreen
             n.sprite.RemoveSprite();
         }
         notes.Clear();
-        cha.StopRendering();
-        game.The.ui.Remove(root);
+        base.OnDeactivate();
     }
 
     public void NewGame(Character ch)
     {
-        cha = ch;
-        prog = cha.levelProg[game.SCREEN_SING];
-        prog.StartLastLevel();
-        Debug.Log("Music level " + prog.currentLevel);
-
+        StartDate(ch);
         SoundManager.The().PlayBackground(2, 0.5f, game.MUSIC_VOLUME, true);
         TunePlayer.The().hitSoundName = cha.options.songConfig.hitSound;
 
@@ -71,7 +56,6 @@ public class SingScreen : GameScreen
         misses = 0;
         noteTimer = 1f;
         wasDown = true;
-        over = false;
     }
 
     // Seconds a note takes from the top to the hit line.
@@ -87,8 +71,7 @@ public class SingScreen : GameScreen
         TunePlayer.PlayNote(-101, game.MUSIC_VOLUME, 0);
         if (misses >= MAX_MISSES)
         {
-            over = true;
-            DateOver(cha, game.SCREEN_SING, game.CalcStarCountTime(time, cha.charId));
+            EndDate(game.CalcStarCountTime(time, cha.charId));
         }
     }
 
@@ -102,7 +85,7 @@ public class SingScreen : GameScreen
         cha.Update(elapsed);
         time += elapsed;
         score = (int)(time * 100f);
-        root.FindControl<UIControl_Label>("scoreText", true).text = game.ScoreToString(score);
+        SetScore(game.ScoreToString(score));
 
         noteTimer -= elapsed;
         if (noteTimer <= 0)

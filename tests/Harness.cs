@@ -6,34 +6,21 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Runs the game as the start does: one game object with game and DebugUtils, Start, then
-/// frames of Update and OnGUI.
+/// Runs the game through the start's own Boot and Frame.
 /// </summary>
 public static class Harness
 {
-    public static GameObject host;
+    public static GameObject host { get { return Program.host; } }
 
     // Starts the game on the given prefs (wiped when null) and plays frames until it is home.
     public static void Start(Dictionary<string, int> prefs = null, int pets = 0)
     {
         PlayerPrefs.DeleteAll();
-        PlayerPrefs.SetInt("Prefs_Version", game.PREFS_VERSION);
-        if (prefs != null)
-        {
-            PlayerPrefs.DeleteAll();
-            foreach (KeyValuePair<string, int> p in prefs)
-                PlayerPrefs.SetInt(p.Key, p.Value);
-        }
+        foreach (KeyValuePair<string, int> p in prefs ?? new Dictionary<string, int> { { "Prefs_Version", game.PREFS_VERSION } })
+            PlayerPrefs.SetInt(p.Key, p.Value);
         Input.mouseButtons[0] = false;
         Input.acceleration = new Vector3(0, 0, 0);
-        Screen.width = 1024;
-        Screen.height = 768;
-        Time.deltaTime = 1f / 30f;
-
-        host = new GameObject("game");
-        host.AddComponent<game>();
-        host.AddComponent<DebugUtils>();
-        host.SendMessage("Start");
+        Program.Boot();
         for (int i = 0; i < pets; i++)
             game.CreateNewCharacter(i, "Pet" + i);
         Characters.The().RefreshCharacters();
@@ -43,12 +30,7 @@ public static class Harness
     public static void Frames(int n)
     {
         for (int i = 0; i < n; i++)
-        {
-            GUI.NewFrame();
-            host.SendMessage("Update");
-            host.SendMessage("OnGUI");
-            Time.time += Time.deltaTime;
-        }
+            Program.Frame();
     }
 
     // Frames until the current screen is of type T (at most max).
