@@ -10,7 +10,6 @@ public class GameScreen
     public string rootName = string.Empty;
 
     public float fadeTimer = -1f;
-    public float fadeTime = 0f;
     public int fadeOption = -1;
     public bool fadingOut = false;
 
@@ -77,7 +76,6 @@ public class GameScreen
 
     public void FadeIn(float time, int option)
     {
-        fadeTime = time;
         fadeTimer = time;
         fadeOption = option;
         fadingOut = false;
@@ -88,7 +86,6 @@ public class GameScreen
     /// </summary>
     public void FadeOut(float time, int option)
     {
-        fadeTime = time;
         fadeTimer = time;
         fadeOption = option;
         fadingOut = true;

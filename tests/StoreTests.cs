@@ -9,11 +9,17 @@ public class StoreTests
         return ((FixedScreen)game.CurrentScreen).popup.root.FindControl<UIControl_Label>(id, true).text;
     }
 
-    // Opens the pet store in the mall with the first pet walked in.
-    static PetStore OpenPetStore()
+    // Takes the first pet to the mall.
+    static void GoToMall()
     {
         game.GoToMall(0);
         Harness.Frames(30);
+    }
+
+    // Opens the pet store in the mall with the first pet walked in.
+    static PetStore OpenPetStore()
+    {
+        GoToMall();
         game.mallScreen.AddPetStorePopup(0);
         Harness.Frames(20);
         return (PetStore)game.mallScreen.popup;
@@ -90,8 +96,7 @@ public class StoreTests
     public void AccessoryShopDressesTheSelectedPet()
     {
         Harness.Start(null, 1);
-        game.GoToMall(0);
-        Harness.Frames(30);
+        GoToMall();
         game.mallScreen.AddAccessoryStorePopup(0);
         Harness.Frames(20);
         Assert.Equal("Wardrobe 0/20", Label("homeLine0"));
@@ -116,8 +121,7 @@ public class StoreTests
     public void BankListsPacksCreditsOnlyWhatBillingReports()
     {
         Harness.Start(null, 1);
-        game.GoToMall(0);
-        Harness.Frames(30);
+        GoToMall();
         game.mallScreen.AddMoneyStorePopup(0, true);
         Harness.Frames(20);
         Assert.Equal("Purse", Label("levelTitle"));
@@ -145,8 +149,7 @@ public class StoreTests
     public void RestoreTabOnIPhoneOnly()
     {
         Harness.Start(null, 1);
-        game.GoToMall(0);
-        Harness.Frames(30);
+        GoToMall();
         game.mallScreen.AddMoneyStorePopup(0, true);
         Assert.Null(game.mallScreen.popup.areaNames[2]);
 
