@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum AppStore { GooglePlayStore, AppleAppStore }
+public enum AppStore { GooglePlayStore }
 
 public class ConfigFileContents
 {
@@ -31,8 +31,6 @@ public static class ConfigFileParser
 
 public static class Middleware
 {
-	static List<Action> updateDelegates = new List<Action>();
-
 	public static void Init(ConfigFileContents config, AppStore store)
 	{
 		Debug.Log("Middleware: " + config.values.Count + " settings for " + store);
@@ -41,12 +39,7 @@ public static class Middleware
 	public static void OnResume() { }
 	public static void OnPause() { }
 
-	public static void Update(MonoBehaviour owner)
-	{
-		foreach (Action a in updateDelegates.ToArray())
-			a();
-	}
-
-	public static void RemoveUpdateDelegate(Action a) { updateDelegates.Remove(a); }
+	public static void Update(MonoBehaviour owner) { }
+	public static void RemoveUpdateDelegate(Action a) { }
 	public static void Shutdown() { }
 }

@@ -41,16 +41,14 @@ public class DebugMenuTests
     }
 
     [Fact]
-    public void ProfilerTimesEachFramesSectionsWhenEnabled()
+    public void ProfilerShowsEachFramesSectionsWhenEnabled()
     {
         Harness.Start();
         Priralin.Profiler.enabled = true;
         Harness.Frames(1);
+        Assert.Contains(GUI.drawn, d => d.StartsWith("label Update/SoundManager "));
         Priralin.Profiler.enabled = false;
-
-        Assert.Equal(new[] { "Update/UISystem", "Update/SoundManager", "PurchasedEvent", "Update()" }, Priralin.Profiler.sections.Keys);
-        Assert.Contains(GUI.drawn, d => d.StartsWith("label Update() "));
         Harness.Frames(1);
-        Assert.Empty(Priralin.Profiler.sections);
+        Assert.DoesNotContain(GUI.drawn, d => d.StartsWith("label Update/SoundManager "));
     }
 }

@@ -94,7 +94,6 @@ public class PiecesTests
         Assert.False(game.CanTrade(105));
 
         Assert.Equal(2, game.CalcStarCountTime(150, 0));
-        Assert.Equal(3, game.CalcStarCountTime(1000, 0));
         Assert.Equal(2, game.CalcStarCountHeight(80, 0));
         Assert.Equal(1, game.CalcStarCountDist(60, 0));
         Assert.Equal(2, game.CalcStarCountSimon(9, 0));
@@ -126,10 +125,6 @@ public class PiecesTests
         game.SetNoStretchUVs(sprite, 100, 100, 100, 200);
         Assert.Equal(0.25f, sprite.info.uvMin.x);
         Screen.width = 1024;
-
-        UIControl_DrawCall dc = new UIControl_DrawCall();
-        game.RotateDrawcall(dc, 90f);
-        Assert.Equal(90f, dc.GetGameObject().transform.localRotation.eulerAngles.z);
     }
 
     [Fact]

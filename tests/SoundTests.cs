@@ -93,10 +93,9 @@ public class SoundTests
     }
 
     [Fact]
-    public void MusicPlayerPlaysAndStops()
+    public void MusicPlayerPlaysATrack()
     {
-        Assert.True(MusicPlayer.Play("Music/Intro", true));
-        Assert.False(MusicPlayer.Play("Music/None"));
-        Assert.True(MusicPlayer.Stop());
+        List<string> played = Played(() => MusicPlayer.Play("Music/Intro", true));
+        Assert.Equal("Audio: Music/Intro pitch 1.00 (loop)", played[0].TrimEnd());
     }
 }

@@ -44,13 +44,7 @@ namespace Priralin
 
 		public void Add(UIControl0 c) { children.Add(c); }
 
-		public void Add<T>(T c, bool unused, int index = -1) where T : UIControl0
-		{
-			if (index < 0 || index > children.Count)
-				children.Add(c);
-			else
-				children.Insert(index, c);
-		}
+		public void Add<T>(T c, bool unused, int index = -1) where T : UIControl0 { children.Add(c); }
 
 		public void Remove(UIControl0 c) { children.Remove(c); }
 
@@ -145,9 +139,7 @@ namespace Priralin
 
 	public class UI
 	{
-		public List<UIControl_DrawCall> drawCalls = new List<UIControl_DrawCall>();
-
-		public void Add(UIControl_DrawCall dc) { drawCalls.Add(dc); }
+		public void Add(UIControl_DrawCall dc) { }
 		public void Update() { }
 	}
 

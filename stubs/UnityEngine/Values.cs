@@ -24,7 +24,6 @@ namespace UnityEngine
 		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public override string ToString() { return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ")"; }
 	}
 
 	public struct Vector3
@@ -36,9 +35,7 @@ namespace UnityEngine
 
 	public struct Quaternion
 	{
-		public Vector3 eulerAngles;
-
-		public static Quaternion Euler(Vector3 euler) { return new Quaternion { eulerAngles = euler }; }
+		public static Quaternion Euler(Vector3 euler) { return new Quaternion(); }
 	}
 
 	public struct Color
