@@ -18,9 +18,10 @@ public class AccessoryStore : HomeStorePopup
         StartSlideIn();
     }
 
-    public override void AddControls()
+    // Also after a buy, which may move a piece into the wardrobe.
+    public override void AddStoreButtons()
     {
-        base.AddControls();
+        base.AddStoreButtons();
         homeText[0].text = "Wardrobe " + Characters.The().WardrobeContents() + "/" + Wardrobe.capacity;
     }
 

@@ -63,22 +63,22 @@ public class LevelProgress
         {
             case 0:
             {
-                gearMOD = (float)RemoteConfig.data.gearEffect * (theChar.strength - 1);
+                gearMOD = (float)RemoteConfig.data.gearEffect * (theChar.finalStrength - 1);
                 break;
             }
             case 1:
             {
-                gearMOD = (float)RemoteConfig.data.gearEffect * (theChar.intelligence - 1);
+                gearMOD = (float)RemoteConfig.data.gearEffect * (theChar.finalIntelligence - 1);
                 break;
             }
             case 2:
             {
-                gearMOD = (float)RemoteConfig.data.gearEffect * (theChar.agility - 1);
+                gearMOD = (float)RemoteConfig.data.gearEffect * (theChar.finalAgility - 1);
                 break;
             }
             case 3:
             {
-                gearMOD = (float)RemoteConfig.data.gearEffect * (theChar.confidence - 1);                
+                gearMOD = (float)RemoteConfig.data.gearEffect * (theChar.finalConfidence - 1);                
                 break;
             }
         }

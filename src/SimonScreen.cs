@@ -35,6 +35,7 @@ public class SimonScreen : MiniGameScreen
     public void NewGame(Character ch)
     {
         StartDate(ch);
+        TunePlayer.The().hitSoundName = cha.options.songConfig.hitSound;
         cha.position = new Vector2(0.05f, 0.5f);
         cha.StartRendering(false);
 

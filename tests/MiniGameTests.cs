@@ -112,10 +112,26 @@ public class MiniGameTests
     }
 
     [Fact]
-    public void SimonRepeatsTheSequenceAndEndsOnAWrongPad()
+    public void GearLowersTheDifficultyOfItsStatsGame()
     {
         Harness.Start(null, 1);
-        game.StartSimonGame(Pet);
+        game.StartMusicGame(Pet);
+        float plain = Pet.levelProg[game.SCREEN_SING].GetDifficulty();
+        Characters.The().PurchaseAccessory("Cap", 1010, Character.ACC_POINT_HAT, 1, 2, "255,0,0,255", Pet);
+        game.StartMusicGame(Pet);
+
+        LevelProgress prog = Pet.levelProg[game.SCREEN_SING];
+        Assert.Equal(RemoteConfig.data.gearEffect * 2, prog.gearMOD, 3);
+        Assert.True(prog.GetDifficulty() < plain);
+    }
+
+    [Fact]
+    public void SimonRepeatsTheSequenceAndEndsOnAWrongPad()
+    {
+        Harness.Start(null, 2);
+        TunePlayer.The().hitSoundName = "Bell";
+        game.StartSimonGame(Characters.The().ownedTail);
+        Assert.Equal("Chime", TunePlayer.The().hitSoundName);
         SimonScreen simon = game.simonScreen;
         Harness.Frames(40);
         int first = simon.sequence[0];

@@ -115,6 +115,7 @@ public class StoreTests
         Assert.Equal(1, pet.gearStrength);
         Assert.Equal(0, pet.gearAgility);
         Assert.Equal(1, Characters.The().WardrobeContents());
+        Assert.Equal("Wardrobe 1/20", Label("homeLine0"));
     }
 
     [Fact]
