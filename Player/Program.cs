@@ -64,6 +64,12 @@ public static class Program
 				Input.mousePosition = new Vector3(Number(cmd[1]), Screen.height - Number(cmd[2]), 0);
 				Input.mouseButtons[0] = true;
 				break;
+			case "answer":
+				EtceteraWrapper.AnswerPrompt(string.Join(" ", cmd, 1, cmd.Length - 1));
+				break;
+			case "cancel":
+				EtceteraWrapper.CancelPrompt();
+				break;
 			case "release":
 				Input.mouseButtons[0] = false;
 				break;

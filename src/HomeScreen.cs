@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Home: command 1 walks to the mall, command 2 to the games room. With no pet the pet store
-/// opens.
+/// Home: command 1 walks to the mall, command 2 to the games room. While no pet is owned, the
+/// pet store opens whenever no popup is.
 /// </summary>
 public class HomeScreen : FixedScreen
 {
@@ -16,12 +16,18 @@ public class HomeScreen : FixedScreen
 
     public override void OnActivate()
     {
+        // A pet may have been named since the pets were read.
+        Characters.The().RefreshCharacters();
         base.OnActivate();
+    }
 
-        if (Characters.The().numberOwned == 0)
+    public override bool Update(float elapsed)
+    {
+        if (popup == null && Characters.The().numberOwned == 0)
         {
             AddPetStorePopup(0);
         }
+        return base.Update(elapsed);
     }
 
     public override bool OnFadedOut(int option)

@@ -102,6 +102,8 @@ public class PetStore : HomeStorePopup
         if (mod <= studs) {
         
             game.CreateNewCharacter(idx, Characters.The().types[idx].options.GetNextName(idx));
+            EtceteraWrapper.ShowPrompt("Name your date", Characters.The().ownedTail.name);
+            game.The.AddPetCallback(Characters.The().ownedTail.charId);
           
           if (cost < 0) {
                 game.Love -= mod;

@@ -1,5 +1,6 @@
 // Stand-ins for the device plugins: local notifications, the native text prompt and the e-mail
-// composer. The device's answers are raised by the static calls the tests and the start make.
+// composer. A shown prompt is only logged; its answer comes from the start's answer and cancel
+// commands (AnswerPrompt, CancelPrompt).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -22,6 +23,11 @@ public static class EtceteraWrapper
 {
 	public static event Action<string> promptFinishedWithTextEvent;
 	public static event Action promptCancelledEvent;
+
+	public static void ShowPrompt(string title, string suggested)
+	{
+		Debug.Log("Prompt: " + title + " (" + suggested + ")");
+	}
 
 	public static void AnswerPrompt(string text)
 	{

@@ -58,24 +58,4 @@ public class PetTests
         PlayerPrefs.SetInt("FedDay_3_0", today - 7);
         Assert.Equal(6f / 7f, Pet.GetWellFed(), 3);
     }
-
-    [Fact]
-    public void NamingAPetTakesThePromptsAnswerOnce()
-    {
-        Harness.Start(null, 1);
-        game.The.AddPetCallback(0);
-        EtceteraWrapper.AnswerPrompt("bartholomew the great");
-        Assert.Equal("Bartholome", PlayerPrefs.GetString("CharacterName_0"));
-        Assert.Equal(0, game.homeScreen.fadeOption);
-        Assert.True(game.homeScreen.fadingOut);
-
-        EtceteraWrapper.AnswerPrompt("again");
-        Assert.Equal("Bartholome", PlayerPrefs.GetString("CharacterName_0"));
-
-        game.The.AddPetCallback(0);
-        EtceteraWrapper.CancelPrompt();
-        EtceteraWrapper.AnswerPrompt("late");
-        Assert.Equal("Bartholome", PlayerPrefs.GetString("CharacterName_0"));
-        Harness.FramesUntil<HomeScreen>();
-    }
 }

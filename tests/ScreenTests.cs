@@ -107,7 +107,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void NoPetOpensThePetStoreWithHelp()
+    public void NoPetOpensThePetStoreWithHelpAgainWhenClosed()
     {
         Harness.Start();
         Harness.Frames(20);
@@ -116,6 +116,11 @@ public class ScreenTests
         Harness.Tap("helpClose", 30);
         Assert.Null(Harness.Find<UIControl_Label>("helpTitle"));
         Assert.Null(game.homeScreen.popup.extraPopup);
+
+        HomeStorePopup first = game.homeScreen.popup;
+        Harness.Tap("closeButton", 30);
+        Assert.IsType<PetStore>(game.homeScreen.popup);
+        Assert.NotSame(first, game.homeScreen.popup);
     }
 
     [Fact]

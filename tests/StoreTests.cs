@@ -60,6 +60,27 @@ public class StoreTests
     }
 
     [Fact]
+    public void ABoughtPetTakesThePromptsAnswerOrKeepsItsName()
+    {
+        Harness.Start(null, 1);
+        OpenPetStore();
+        Harness.Tap("itembutton_1");
+        Harness.Tap("buttonPos", 40);
+        EtceteraWrapper.AnswerPrompt("bartholomew the great");
+        Harness.Frames(40);
+        Assert.Equal("Bartholome", game.homeScreen.charControllers[1].theChar.name);
+
+        OpenPetStore();
+        Harness.Tap("tab1", 10);
+        Harness.Tap("itembutton_0");
+        Harness.Tap("buttonPos", 40);
+        EtceteraWrapper.CancelPrompt();
+        EtceteraWrapper.AnswerPrompt("late");
+        Harness.Frames(40);
+        Assert.Equal("Daisy", game.homeScreen.charControllers[2].theChar.name);
+    }
+
+    [Fact]
     public void TooLittleCharmTradesLoveInStepsOfTen()
     {
         Harness.Start(null, 1);
