@@ -6,12 +6,14 @@ using Priralin;
 /// </summary>
 public class AccessoryStore : HomeStorePopup
 {
-    public AccessoryStore(Character ch, GameScreen sc, int are = 0) : base(ch, sc, are)
+    public AccessoryStore(Character ch, GameScreen sc, int are = 0) : this(ch, sc, are, "Hats", "Glasses", "Board")
     {
-        areaNames = new string[numTabs];
-        areaNames[0] = "Hats";
-        areaNames[1] = "Glasses";
-        areaNames[2] = "Board";
+    }
+
+    // A shop with these tabs for the pet that walked in.
+    public AccessoryStore(Character ch, GameScreen sc, int are, params string[] names) : base(ch, sc, are)
+    {
+        areaNames = names;
 
         AddControls();
 
@@ -22,7 +24,12 @@ public class AccessoryStore : HomeStorePopup
     public override void AddStoreButtons()
     {
         base.AddStoreButtons();
-        homeText[0].text = "Wardrobe " + Characters.The().WardrobeContents() + "/" + Wardrobe.capacity;
+        homeText[0].text = HomeLine();
+    }
+
+    public virtual string HomeLine()
+    {
+        return "Wardrobe " + Characters.The().WardrobeContents() + "/" + Wardrobe.capacity;
     }
 
     public override bool CheckPressedAffordable(int idx)
@@ -53,11 +60,17 @@ public class AccessoryStore : HomeStorePopup
                 game.Charm -= info.cost;
             }
 
-            Characters.The().PurchaseAccessory(info.name, info.areas, area, info.id, info.level, info.tints[info.tintChoice], theChar);
+            Bought(info);
             SoundManager.The().PlaySFX(3, 1f, true);
-            Debug.Log(theChar.name + " wears " + info.name + ": gear " + theChar.gearStrength + "/" + theChar.gearIntelligence + "/" + theChar.gearAgility + "/" + theChar.gearConfidence);
         }
 
         return true;
+    }
+
+    // The paid item goes to the pet.
+    public virtual void Bought(StoreItemInfo info)
+    {
+        Characters.The().PurchaseAccessory(info.name, info.areas, area, info.id, info.level, info.tints[info.tintChoice], theChar);
+        Debug.Log(theChar.name + " wears " + info.name + ": gear " + theChar.gearStrength + "/" + theChar.gearIntelligence + "/" + theChar.gearAgility + "/" + theChar.gearConfidence);
     }
 }

@@ -1,11 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Home: command 1 walks to the mall, command 2 to the games room. While no pet is owned, the
-/// pet store opens whenever no popup is.
+/// Home: command 0 walks to the kitchen, where food is bought for the pet, command 1 to the
+/// mall, command 2 to the games room. While no pet is owned, the pet store opens whenever no
+/// popup is.
 /// </summary>
 public class HomeScreen : FixedScreen
 {
+    public const int COMMAND_KITCHEN = 0;
     public const int COMMAND_MALL = 1;
     public const int COMMAND_GAMESROOM = 2;
 
@@ -28,6 +30,18 @@ public class HomeScreen : FixedScreen
             AddPetStorePopup(0);
         }
         return base.Update(elapsed);
+    }
+
+    public override void ProcessDestination(CharacterControl_Home ctrl)
+    {
+        if (destination == COMMAND_KITCHEN && ctrl == charControllers[selectedChar])
+        {
+            destination = -1;
+            popup = new FoodStore(ctrl.theChar, this);
+            pressTimer = 0.1f;
+            return;
+        }
+        base.ProcessDestination(ctrl);
     }
 
     public override bool OnFadedOut(int option)

@@ -25,6 +25,16 @@ public class StoreTests
         return (PetStore)game.mallScreen.popup;
     }
 
+    // Walks the first pet to the kitchen at home.
+    static void OpenKitchen()
+    {
+        Harness.Start(null, 1);
+        Harness.Tap("command0");
+        for (int i = 0; i < 300 && game.homeScreen.popup == null; i++)
+            Harness.Frames(1);
+        Harness.Frames(20);
+    }
+
     [Fact]
     public void PetShopBuysWithCharmThenCostAndNameMoveOn()
     {
@@ -137,6 +147,29 @@ public class StoreTests
         Assert.Equal(0, pet.gearAgility);
         Assert.Equal(1, Characters.The().WardrobeContents());
         Assert.Equal("Wardrobe 1/20", Label("homeLine0"));
+    }
+
+    [Fact]
+    public void TheKitchenFeedsThePetForItsCost()
+    {
+        OpenKitchen();
+        Harness.Tap("itembutton_0");
+        Harness.Tap("buttonPos", 10);
+        Assert.Equal(180, game.Charm);
+        Assert.Equal(1f, Characters.The().ownedHead.fed, 2);
+        Assert.Equal("100%", Harness.Find<UIControl_Label>("fedBar").text);
+    }
+
+    [Fact]
+    public void FoodThatCantBePaidFeedsNothing()
+    {
+        OpenKitchen();
+        Harness.Tap("itembutton_2");
+        Assert.Equal("Get More Love?", Label("sureQuestion"));
+        Harness.Tap("buttonPos");
+        Assert.IsType<MoneyStore>(game.homeScreen.popup);
+        Assert.Equal(20, game.Love);
+        Assert.Equal(0f, Characters.The().ownedHead.fed);
     }
 
     [Fact]
