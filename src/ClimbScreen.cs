@@ -10,10 +10,11 @@ public class ClimbScreen : MiniGameScreen
     public const int NUM_PLATFORMS = 100;
     // Height units per screen height.
     public const float UNITS_PER_SCREEN = 10f;
-    // Where the best height shows, up from the bottom of the screen.
-    public const float CAMERA_LEAD = 0.3f;
+    // Where the best height shows, up from the bottom of the screen: above a plain jump's height.
+    public const float CAMERA_LEAD = 0.7f;
+    // Where the pet starts; the score counts from here.
+    public const float START_HEIGHT = 0.3f;
 
-    public Platform[] platforms = new Platform[NUM_PLATFORMS];
     public float heightLocked;
     public float bestHeight;
     public float topY;
@@ -22,6 +23,7 @@ public class ClimbScreen : MiniGameScreen
 
     public ClimbScreen() : base(game.SCREEN_CLIMB)
     {
+        platforms = new Platform[NUM_PLATFORMS];
     }
 
     public void NewGame(Character ch)
@@ -29,16 +31,15 @@ public class ClimbScreen : MiniGameScreen
         StartDate(ch);
         control = new CharacterControl_Climb(cha, this);
         control.Initialise();
-        control.position = new Vector2(CharacterControl_Climb.X_POS, 0.3f);
+        control.position = new Vector2(CharacterControl_Climb.X_POS, START_HEIGHT);
 
         topY = 0.1f;
         topX = 0.3f;
         heightLocked = -1f;
-        bestHeight = topY + control.platformAdjust + CharacterControl_Climb.PLATFORM_BOUNDS;
+        bestHeight = START_HEIGHT;
         platforms[0] = new Platform();
         platforms[0].position = new Vector2(topX, topY);
         platforms[0].width = 0.4f;
-        platforms[0].drift = 0.05f;
         for (int i = 1; i < NUM_PLATFORMS; i++)
         {
             platforms[i] = new Platform();
@@ -48,7 +49,7 @@ public class ClimbScreen : MiniGameScreen
 
     /// <summary>
     /// Lays p above the top platform, within a jump and near it sideways; springs and a few
-    /// rockets among them. Each drifts from side to side, faster with the difficulty.
+    /// rockets among them.
     /// </summary>
     void LayPlatform(Platform p)
     {
@@ -57,7 +58,6 @@ public class ClimbScreen : MiniGameScreen
         p.width = prog.NextFloat(0.2f, 0.4f) / (1f + dif);
         topX = Mathf.Max(0f, Mathf.Min(1f - p.width, topX + prog.NextFloat(-0.2f, 0.2f)));
         p.position = new Vector2(topX, topY);
-        p.drift = prog.NextFloat(-0.1f, 0.1f) * (1f + dif);
         float kind = prog.NextFloat();
         p.kind = kind < 0.03f ? Platform.KIND_ROCKET : (kind < 0.15f ? Platform.KIND_SPRING : Platform.KIND_PLAIN);
     }
@@ -98,26 +98,23 @@ public class ClimbScreen : MiniGameScreen
 
         control.Update(elapsed);
 
-        // A take-off this frame: the pet stood on a platform.
-        if (control.currentJumpTime == 0 && control.position.y > bestHeight)
+        // The camera follows the best height at once, and the pet is placed against it again.
+        if (control.position.y > bestHeight)
         {
             bestHeight = control.position.y;
+            control.PausedUpdate();
         }
 
         foreach (Platform p in platforms)
         {
-            p.position.x += p.drift * elapsed;
-            if (p.position.x < 0f || p.position.x + p.width > 1f)
-            {
-                p.drift = -p.drift;
-            }
             if (p.position.y < PosYOffset() - 0.1f)
             {
                 LayPlatform(p);
             }
+            p.Draw();
         }
 
-        float height = bestHeight * UNITS_PER_SCREEN;
+        float height = (bestHeight - START_HEIGHT) * UNITS_PER_SCREEN;
         SetScore("" + (int)height + " m");
 
         if (control.position.y < PosYOffset())

@@ -55,6 +55,8 @@ public class FixedScreen : GameScreen
             {
                 select = charControllers.Count;
             }
+            // A jump or climb date leaves the pet at its own size.
+            ch.SetSizeFromWidth(0.14f);
             CharacterControl_Home ctrl = new CharacterControl_Home(ch, this);
             ctrl.Initialise();
             charControllers.Add(ctrl);

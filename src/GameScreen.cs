@@ -5,7 +5,7 @@ using UnityEngine;
 /// Base of every screen: activation hooks, the fade in and out, and the end of a date that the
 /// four minigames share.
 /// </summary>
-public class GameScreen
+public class GameScreen : Messenger
 {
     public string rootName = string.Empty;
 
@@ -13,8 +13,9 @@ public class GameScreen
     public int fadeOption = -1;
     public bool fadingOut = false;
 
-    // The pet to take back to the games room once a date has faded out, or -1.
+    // The pet to take back to the games room once the date's result has slid out, and the result.
     public int dateOverChar = -1;
+    public SlideText dateOverText;
 
     public virtual void Init()
     {
@@ -34,6 +35,12 @@ public class GameScreen
     /// </summary>
     public virtual bool Update(float elapsed)
     {
+        if (dateOverText != null)
+        {
+            dateOverText.Update(elapsed);
+            return dateOverText == null;
+        }
+
         if (fadeTimer < 0)
         {
             return false;
@@ -96,15 +103,13 @@ public class GameScreen
     /// </summary>
     public virtual bool OnFadedOut(int option)
     {
-        if (dateOverChar < 0)
-        {
-            return false;
-        }
+        return false;
+    }
 
-        int charId = dateOverChar;
-        dateOverChar = -1;
-        game.GoToGamesRoom(charId);
-        return true;
+    public override void SlideFinished()
+    {
+        dateOverText = null;
+        game.GoToGamesRoom(dateOverChar);
     }
 
     public virtual void RemoveControls()
@@ -129,17 +134,17 @@ public class GameScreen
 
     /// <summary>
     /// Ends a date in minigame gameIdx with the stars earned: jingle, level progress, fun and the
-    /// played day, XP and love level, a present when there are stars, then back to the games
-    /// room.
+    /// played day, XP and love level, a present when there are stars; the result slides over the
+    /// screen, then the pet goes back to the games room.
     /// </summary>
     public void DateOver(Character cha, int gameIdx, int stars)
     {
-        Debug.Log("Date over: " + stars + " stars");
+        string text = stars + " stars";
         SoundManager.The().PlayBackground(stars > 0 ? 6 : 7, 0, game.MUSIC_VOLUME, false);
 
         if (stars > 0 && cha.levelProg[gameIdx].LevelCompleted())
         {
-            Debug.Log("Level " + cha.levelProg[gameIdx].LevelComplete + " completed");
+            text += "\nLevel " + cha.levelProg[gameIdx].LevelComplete + " completed";
         }
 
         cha.fun = 1;
@@ -152,7 +157,7 @@ public class GameScreen
             cha.xp -= target;
             cha.level++;
             target = game.CalcXPTargetFromLevel(cha.level);
-            Debug.Log(cha.name + " reached Love Level " + cha.level);
+            text += "\n" + cha.name + " reached Love Level " + cha.level;
         }
         Debug.Log("XP " + cha.xp + "/" + target);
 
@@ -162,21 +167,22 @@ public class GameScreen
             if (present == 11000)
             {
                 Accessory acc = cha.CreateFoundAccessory();
-                Debug.Log("Present: " + (acc == null ? "nothing" : acc.name));
+                text += "\nPresent: " + (acc == null ? "nothing" : acc.name);
             }
             else if (present > 0)
             {
                 game.Charm += present;
-                Debug.Log("Present: " + present + " Charm");
+                text += "\nPresent: " + present + " Charm";
             }
             else
             {
                 game.Love += -present;
-                Debug.Log("Present: " + (-present) + " Love");
+                text += "\nPresent: " + (-present) + " Love";
             }
         }
 
+        Debug.Log("Date over: " + text.Replace("\n", ", "));
         dateOverChar = cha.charId;
-        FadeOut(2f, 0);
+        dateOverText = new SlideText(this, text);
     }
 }

@@ -11,12 +11,12 @@ public class JumpScreen : MiniGameScreen
     // Distance units per screen width.
     public const float UNITS_PER_SCREEN = 10f;
 
-    public Platform[] platforms = new Platform[NUM_PLATFORMS];
     public CharacterControl_Jump control;
     public float nextX;
 
     public JumpScreen() : base(game.SCREEN_JUMP)
     {
+        platforms = new Platform[NUM_PLATFORMS];
     }
 
     public void NewGame(Character ch)
@@ -82,6 +82,7 @@ public class JumpScreen : MiniGameScreen
             {
                 LayPlatform(p);
             }
+            p.Draw();
         }
 
         float dist = control.position.x * UNITS_PER_SCREEN;

@@ -16,6 +16,8 @@ public class MiniGameScreen : GameScreen
     public LevelProgress prog;
     public bool over = true;
     public UIControl_Container root;
+    // The jump and climb games' platforms, drawn while the screen is up.
+    public Platform[] platforms = new Platform[0];
 
     public MiniGameScreen(int idx)
     {
@@ -32,6 +34,10 @@ public class MiniGameScreen : GameScreen
     {
         cha.StopRendering();
         game.The.ui.Remove(root);
+        foreach (Platform p in platforms)
+        {
+            p.sprite.RemoveSprite();
+        }
     }
 
     /// <summary>

@@ -55,17 +55,57 @@ public class MiniGameTests
     }
 
     [Fact]
-    public void ClimbBouncesUpUntilItFallsBelowTheCamera()
+    public void ClimbBouncesUpUntilSteeredOffAndFallsBelowTheCamera()
     {
         Harness.Start(null, 1);
         game.StartClimbGame(Pet);
         ClimbScreen climb = game.climbScreen;
         float startCamera = climb.PosYOffset();
-        PlayUntilOver(() => climb.over);
-
+        Harness.Frames(200);
         Assert.True(climb.PosYOffset() > startCamera);
+        Assert.False(climb.over);
+
+        Input.acceleration = new Vector3(0.2f, 0, 0);
+        PlayUntilOver(() => climb.over);
         Assert.True(climb.control.position.y < climb.PosYOffset());
         Harness.FramesUntil<GamesRoomScreen>();
+    }
+
+    static int PlatformImages()
+    {
+        return game.The.ui.children.FindAll(c => c.info.customTexture != null && c.info.customTexture.StartsWith("Graphics/Platforms/")).Count;
+    }
+
+    [Fact]
+    public void PlatformsAreDrawnAgainstTheCameraUntilTheGameEnds()
+    {
+        Harness.Start(null, 1);
+        game.StartJumpGame(Pet);
+        Harness.Frames(30);
+        Assert.Equal(JumpScreen.NUM_PLATFORMS, PlatformImages());
+        UISpriteHelper sprite = game.jumpScreen.platforms[1].sprite;
+        float x = sprite.position.x;
+        Harness.Frames(10);
+        Assert.True(sprite.position.x < x);
+
+        game.StartClimbGame(Pet);
+        ClimbScreen climb = game.climbScreen;
+        climb.platforms[0].kind = Platform.KIND_SPRING;
+        Harness.Frames(1);
+        Assert.Equal("0 m", Harness.Find<UIControl_Label>("scoreText").text);
+        Assert.Equal(ClimbScreen.NUM_PLATFORMS, PlatformImages());
+        sprite = climb.platforms[10].sprite;
+        float y = sprite.position.y;
+        for (int i = 0; i < 60; i++)
+        {
+            Harness.Frames(1);
+            Assert.InRange(Pet.position.y, 0f, 1f);
+        }
+        Assert.True(sprite.position.y > y);
+
+        climb.EndDate(0);
+        Harness.FramesUntil<GamesRoomScreen>();
+        Assert.Equal(0, PlatformImages());
     }
 
     [Fact]
@@ -194,7 +234,15 @@ public class MiniGameTests
             data.accChance = accChance;
             data.pigChance = pigChance;
         }
+        Harness.Frames(30);
+        string text = Harness.Find<UIControl_Label>("message_text").text;
+        Assert.StartsWith("1 stars", text);
+        Assert.Contains("Present: ", text);
+
         Harness.FramesUntil<GamesRoomScreen>();
-        Assert.Equal(0, game.gamesScreen.charControllers[game.gamesScreen.selectedChar].theChar.charId);
+        Assert.Null(Harness.Find<UIControl_Label>("message_text"));
+        Character back = game.gamesScreen.charControllers[game.gamesScreen.selectedChar].theChar;
+        Assert.Equal(0, back.charId);
+        Assert.Equal(0.14f * Screen.width / Screen.height, back.heightPerc, 3);
     }
 }
