@@ -58,24 +58,13 @@ public class StoreTests
     }
 
     [Fact]
-    public void PetShopBuysWithLove()
+    public void APetBoughtWithLoveTakesThePromptsAnswerOrKeepsItsName()
     {
         Harness.Start(null, 1);
         OpenPetStore();
         Harness.Tap("itembutton_1");
         Harness.Tap("buttonPos", 40);
         Assert.Equal(0, game.Love);
-        Assert.Equal(2, Characters.The().numberOwned);
-        Assert.Equal("Leo", Characters.The().ownedTail.name);
-    }
-
-    [Fact]
-    public void ABoughtPetTakesThePromptsAnswerOrKeepsItsName()
-    {
-        Harness.Start(null, 1);
-        OpenPetStore();
-        Harness.Tap("itembutton_1");
-        Harness.Tap("buttonPos", 40);
         EtceteraWrapper.AnswerPrompt("bartholomew the great");
         Harness.Frames(40);
         Assert.Equal("Bartholome", game.homeScreen.charControllers[1].theChar.name);
