@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// A room the owned pets wander in (home, mall, games room). Command button i walks the
 /// selected pet to commandPos[i], and ProcessDestination acts when it arrives; command 0 is
-/// always home. A touch on a pet selects it, anywhere else walks the selected pet there.
+/// home (at home, the kitchen). A touch on a pet selects it, anywhere else walks the selected
+/// pet there.
 /// </summary>
 public class FixedScreen : GameScreen
 {
