@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class Accessory : UISpriteHelper
@@ -216,7 +217,7 @@ public class Accessory : UISpriteHelper
 		// Height is scaled by the screen aspect so the accessory stays square in pixels.
 		heightPerc = widPerc * Screen.width / Screen.height;
 		
-		width = "" + (100f * widPerc) + "%sw";
+		width = "" + (100f * widPerc).ToString(CultureInfo.InvariantCulture) + "%sw";
 		height = width;
 	}
 
@@ -268,6 +269,7 @@ public class Accessory : UISpriteHelper
 	public void StopRendering()
 	{
 		RemoveSprite();
+		rendering = false;
 	}
 
 	public bool PointHits(Vector2 pnt)

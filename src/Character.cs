@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 //Character: Holds Character Data & Management
@@ -392,7 +393,7 @@ public class Character : UISpriteHelper
 		// height.
 		widPerc = heightPerc * game.ScreenHOverWid();
 		
-		width = "" + (100f * heightPerc) + "%sh";
+		width = "" + (100f * heightPerc).ToString(CultureInfo.InvariantCulture) + "%sh";
 		height = width;
 	}
 

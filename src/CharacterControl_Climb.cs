@@ -76,6 +76,7 @@ public class CharacterControl_Climb : CharacterControl
         platformExtraWidth = 0.02f;
 
         numJumps = 0;
+        jumpMod = 1.0f;
         
         theChar.SetSizeFromHeight(0.2f);
         theChar.characterZ = -30;
@@ -109,10 +110,14 @@ public class CharacterControl_Climb : CharacterControl
     public void StartJump(int forceJumps = -1)
     {
         // Wraps the leftover rotation into (-PI, PI] so the unwind in Update turns the short way.
-        rotOffset = rotation;
+        rotOffset = rotation % (float)(Math.PI * 2);
         if(rotOffset > Math.PI)
         {
             rotOffset -= (float)(Math.PI * 2);
+        }
+        else if(rotOffset < -Math.PI)
+        {
+            rotOffset += (float)(Math.PI * 2);
         }
         currentJumpTime = 0;
         // A jump after the first always spins; a first jump spins only 30% of the time.

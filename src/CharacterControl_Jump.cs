@@ -104,10 +104,14 @@ public class CharacterControl_Jump : CharacterControl
     
     public void StartJump(int forceJumps = -1)
     {
-        rotOffset = rotation;
+        rotOffset = rotation % (float)(Math.PI * 2);
         if(rotOffset > Math.PI)
         {
             rotOffset -= (float)(Math.PI * 2);
+        }
+        else if(rotOffset < -Math.PI)
+        {
+            rotOffset += (float)(Math.PI * 2);
         }
         currentJumpTime = 0;
         if(UnityEngine.Random.value < ROT_CHANCE || numJumps > 0)

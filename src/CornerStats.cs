@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Priralin;
 
@@ -20,7 +21,7 @@ public class CornerStats : StatBars
         // Horizontal offset in percent of height, grows with aspect ratio: at 16:9 it is 50*1.78 -
         // 16, about 72.9%h.
         edgeHeight = 50f * game.ScreenWidOverH() - 16f;
-        cornerRoot.info.offset = "" + edgeHeight + "%h,38%h";
+        cornerRoot.info.offset = "" + edgeHeight.ToString(CultureInfo.InvariantCulture) + "%h,38%h";
         
         game.The.ui.Add<UIControl_Container>(cornerRoot, true);
         parent = cornerRoot;

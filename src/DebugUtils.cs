@@ -82,18 +82,18 @@ public partial class DebugUtils : MonoBehaviour
     void Update()
     {
         // Unlocking takes taps in the top-left, then top-right, then top-left corner. Input uses a
-        // bottom-left origin, so y 0 to 50 is the bottom strip of the screen.
+        // bottom-left origin, so the top strip of the screen is the last 50 pixels of y.
         if (PlayerPrefs.GetInt("FGCDebug_MenuActivationStage", 0) == 0)
         {
-            CheckNextPress(new Rect(0, 0, 50, 50));
+            CheckNextPress(new Rect(0, Screen.height - 50, 50, 50));
         }
         else if (PlayerPrefs.GetInt("FGCDebug_MenuActivationStage", 0) == 1)
         {
-            CheckNextPress(new Rect(Screen.width - 50, 0, 50, 50));
+            CheckNextPress(new Rect(Screen.width - 50, Screen.height - 50, 50, 50));
         }
         else if (PlayerPrefs.GetInt("FGCDebug_MenuActivationStage", 0) == 2)
         {
-            CheckNextPress(new Rect(0, 0, 50, 50));
+            CheckNextPress(new Rect(0, Screen.height - 50, 50, 50));
         }
     }
     

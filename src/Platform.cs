@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -29,7 +30,7 @@ public class Platform
             shownKind = kind;
         }
         sprite.position = new Vector2(position.x - game.PosOffset(), 1f - (position.y - game.PosYOffset()));
-        sprite.width = "" + (100f * width) + "%sw";
+        sprite.width = "" + (100f * width).ToString(CultureInfo.InvariantCulture) + "%sw";
         sprite.UpdateSprite(0f);
     }
 

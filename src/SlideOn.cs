@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Priralin;
 
@@ -100,7 +101,7 @@ public class SlideOn : Messenger {
 			
 			// Once the slide-in finishes, dir stays 0, so this frame snaps the panel exactly into
 			// place.
-			root.info.offset = "" + (100.0f*dir*onDirection.x) + "%sw," + (100.0f*dir*onDirection.y) + "%sh" ;
+			root.info.offset = "" + (100.0f*dir*onDirection.x).ToString(CultureInfo.InvariantCulture) + "%sw," + (100.0f*dir*onDirection.y).ToString(CultureInfo.InvariantCulture) + "%sh" ;
 			root.Realign() ;
 		}
 		else if (state == STATE_SLIDING_OUT)
@@ -111,7 +112,7 @@ public class SlideOn : Messenger {
 			{
 				// The final frame is written at the full offset before the controls are removed,
 				// so the panel is never drawn partway out.
-				root.info.offset = "" + (100.0f*dir*offDirection.x) + "%sw," + (100.0f*dir*offDirection.y) + "%sh" ;
+				root.info.offset = "" + (100.0f*dir*offDirection.x).ToString(CultureInfo.InvariantCulture) + "%sw," + (100.0f*dir*offDirection.y).ToString(CultureInfo.InvariantCulture) + "%sh" ;
 				root.Realign() ;
 				
 				FinishedSlideOut() ;
@@ -122,7 +123,7 @@ public class SlideOn : Messenger {
 				// Inverted so the offset grows from 0 to 100 percent of the screen along
 				// offDirection.
 				dir = 1.0f - dir ;
-				root.info.offset = "" + (100.0f*dir*offDirection.x) + "%sw," + (100.0f*dir*offDirection.y) + "%sh" ;
+				root.info.offset = "" + (100.0f*dir*offDirection.x).ToString(CultureInfo.InvariantCulture) + "%sw," + (100.0f*dir*offDirection.y).ToString(CultureInfo.InvariantCulture) + "%sh" ;
 				root.Realign() ;
 			}
 		}

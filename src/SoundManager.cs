@@ -150,9 +150,12 @@ public class SoundManager : MonoBehaviour
 		{
 			if (idx == playingBackIdx)
 			{ //already playing the song, just change overall volume
-				if (playingVolume != vol)
+				// Drops a queued switch to another track.
+				requestedBackIdx = idx ;
+				if (playingVolume != vol || totalFadeTime > 0.0f)
 					changeVolume = vol ;
-				// Stops any fade-in still in progress, so the per-frame volume ramp takes over.
+				// Stops any fade still in progress, so the per-frame volume ramp takes over and
+				// restores the volume.
 				totalFadeTime = -1.0f;
 			}
 			else 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Priralin;
 using UnityEngine;
 
@@ -26,7 +27,7 @@ public class ThoughtBubble
     {
         if (root != null)
         {
-            root.info.offset = "" + (100f * theChar.position.x) + "%sw," + (100f * (theChar.position.y - theChar.heightPerc)) + "%sh";
+            root.info.offset = "" + (100f * theChar.position.x).ToString(CultureInfo.InvariantCulture) + "%sw," + (100f * (theChar.position.y - theChar.heightPerc)).ToString(CultureInfo.InvariantCulture) + "%sh";
         }
 
         timer -= elapsed;

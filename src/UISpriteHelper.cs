@@ -1,3 +1,4 @@
+using System.Globalization;
 using Priralin;
 using UnityEngine;
 
@@ -49,7 +50,7 @@ public class UISpriteHelper
         {
             return;
         }
-        control.info.offset = "" + (100f * position.x) + "%sw," + (100f * position.y) + "%sh";
+        control.info.offset = "" + (100f * position.x).ToString(CultureInfo.InvariantCulture) + "%sw," + (100f * position.y).ToString(CultureInfo.InvariantCulture) + "%sh";
         control.info.rotation = rotation;
         control.info.size = width + "," + height;
         control.info.color = color;

@@ -205,8 +205,8 @@ public game()
 
     /// <summary>
     /// The Love total is rounded down to whole tens, and each ten is worth 10 * marbleExchange
-    /// Charm. Example: Charm 5, Love 25, marbleExchange 2 gives 5 + 2*10*2 = 45. The check is
-    /// strictly greater than, so having exactly the needed amount returns false.
+    /// Charm. Example: Charm 5, Love 25, marbleExchange 2 gives 5 + 2*10*2 = 45. Having exactly the
+    /// needed amount is enough.
     /// </summary>
     public static bool CanTrade(int needed)
     {
@@ -215,7 +215,7 @@ public game()
         love = love / 10;
         carm += love * 10 * RemoteConfig.data.marbleExchange;
 
-        if(carm > needed)
+        if(carm >= needed)
         {
             return true;
         }

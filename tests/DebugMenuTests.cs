@@ -13,10 +13,10 @@ public class DebugMenuTests
     public void CornerTapsOpenTheMenuAndItsOptionsAct()
     {
         Harness.Start();
-        Tap(10, 760);
-        Tap(1014, 760);
+        Tap(10, 10);
+        Tap(1014, 10);
         Assert.Equal(2, PlayerPrefs.GetInt("FGCDebug_MenuActivationStage"));
-        Tap(10, 760);
+        Tap(10, 10);
         Assert.Contains("button Get Coins", GUI.drawn);
         Assert.Contains("button Music ON", GUI.drawn);
 
@@ -35,7 +35,7 @@ public class DebugMenuTests
     public void ATapOutsideTheCornerStartsTheUnlockOver()
     {
         Harness.Start();
-        Tap(10, 760);
+        Tap(10, 10);
         Tap(500, 400);
         Assert.Equal(0, PlayerPrefs.GetInt("FGCDebug_MenuActivationStage"));
     }

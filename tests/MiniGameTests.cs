@@ -126,6 +126,8 @@ public class MiniGameTests
         p.kind = Platform.KIND_ROCKET;
         ctrl.StartJump();
         Assert.Equal(5f, ctrl.jumpMod);
+        ctrl.Initialise();
+        Assert.Equal(1f, ctrl.jumpMod);
     }
 
     [Fact]

@@ -90,8 +90,8 @@ public class PiecesTests
         Harness.Start();
         game.Charm = 5;
         game.Love = 25;
-        Assert.True(game.CanTrade(104));
-        Assert.False(game.CanTrade(105));
+        Assert.True(game.CanTrade(105));
+        Assert.False(game.CanTrade(106));
 
         Assert.Equal(2, game.CalcStarCountTime(150, 0));
         Assert.Equal(2, game.CalcStarCountHeight(80, 0));

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Priralin;
 using UnityEngine;
 using Xunit;
@@ -29,6 +30,25 @@ public class ScreenTests
         Harness.Frames(100);
         Assert.Null(pet.theChar.currentThought);
         Assert.DoesNotContain(bubble, game.The.ui.children);
+    }
+
+    [Fact]
+    public void LayoutStringsKeepTheirPointWhereTheLocaleUsesAComma()
+    {
+        CultureInfo old = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            Harness.Start(null, 1);
+            Harness.Frames(5);
+            Assert.Equal(2, Harness.Find<UIControl_Container>("statsRoot").info.offset.Split(',').Length);
+            UIControl0 pet = game.The.ui.children.Find(c => c.id.StartsWith("Graphics/Characters/"));
+            Assert.Equal(2, pet.info.offset.Split(',').Length);
+            Assert.Equal(2, pet.info.size.Split(',').Length);
+        }
+        finally { CultureInfo.CurrentCulture = old; }
     }
 
     [Fact]

@@ -66,6 +66,32 @@ public class SoundTests
     }
 
     [Fact]
+    public void PlayingTheCurrentTrackAgainKeepsItAndReachesItsVolume()
+    {
+        Harness.Start();
+        SoundManager sm = SoundManager.The();
+        int track = sm.playingBackIdx;
+        sm.PlayBackground(track + 1, 0.5f, 0.8f, true);
+        sm.UpdateSoundManager(0.6f);
+        sm.UpdateSoundManager(0.1f);
+        sm.PlayBackground(track + 1, 0.5f, 0.8f, true);
+        for (int i = 0; i < 20; i++)
+            sm.UpdateSoundManager(0.5f);
+        Assert.Equal(0.8f, sm.PlayingBackground.volume, 3);
+
+        string music = Background;
+        sm.PlayBackground(track, 0.5f, 0.8f, true);
+        sm.UpdateSoundManager(0.1f);
+        sm.PlayBackground(track + 1, 0.5f, 0.8f, true);
+        sm.UpdateSoundManager(0.1f);
+        Assert.InRange(sm.PlayingBackground.volume, 0f, 0.8f);
+        for (int i = 0; i < 20; i++)
+            sm.UpdateSoundManager(0.5f);
+        Assert.Equal(music, Background);
+        Assert.Equal(0.8f, sm.PlayingBackground.volume, 3);
+    }
+
+    [Fact]
     public void SixEffectsAtOnceThenOnlyForcedOnes()
     {
         Harness.Start();
