@@ -289,11 +289,11 @@ public class Accessory : UISpriteHelper
 		// Region 0 and any unknown region fall back to the hats folder.
 		string path = "Graphics/Pet Accessories/Hats/Hats_" + accId;
 		
-		if(regionId == 2)
+		if(regionId == Character.ACC_POINT_BOARD)
 		{
 			path = "Graphics/Pet Accessories/Board/Board_" + accId;
 		}
-		else if(regionId == 1)
+		else if(regionId == Character.ACC_POINT_GLASSES)
 		{
 			path = "Graphics/Pet Accessories/Glasses/Glasses_" + accId;
 		}

@@ -47,7 +47,7 @@ public class AccessoryStore : HomeStorePopup
 
     public override bool PressedIdx(int idx)
     {
-        if (state != 2) { return false; }
+        if (state != STATE_IN) { return false; }
 
         StoreItemInfo info = storeInfos[idx];
 
@@ -61,7 +61,7 @@ public class AccessoryStore : HomeStorePopup
             }
 
             Bought(info);
-            SoundManager.The().PlaySFX(3, 1f, true);
+            SoundManager.The().PlaySFX(SoundManager.SFX_POSITIVE0, 1f, true);
         }
 
         return true;

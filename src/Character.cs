@@ -535,11 +535,11 @@ public class Character : UISpriteHelper
 			}
 		}
 		
-		int regions = 1;
+		int regions = ACC_POINT_GLASSES;
 
 		if(chosenItem.type == "Hats")
 		{
-			regions = 0;
+			regions = ACC_POINT_HAT;
 		}
 		
 		chosenItem.tintChoice = UnityEngine.Random.Range(0, chosenItem.tints.Length);

@@ -173,9 +173,7 @@ public class CharacterControl_Climb : CharacterControl
     {
         Platform[] platforms = game.climbScreen.platforms;
         
-        // Only the first 100 slots are scanned, so the platforms array must hold at least 100
-        // entries.
-        for(int i = 0; i < 100; ++i)
+        for(int i = 0; i < ClimbScreen.NUM_PLATFORMS; ++i)
         {
             if(platforms[i] == null) continue;
 

@@ -143,7 +143,7 @@ public class CharacterControl_Jump : CharacterControl
     {
         Platform[] platforms = game.jumpScreen.platforms;
         
-        for(int i = 0; i < 40; ++i)
+        for(int i = 0; i < JumpScreen.NUM_PLATFORMS; ++i)
         {
             if(platforms[i] == null) continue;
 
@@ -160,7 +160,7 @@ public class CharacterControl_Jump : CharacterControl
             }
         }
         // Runs the same check as the first loop, so the second pass gives the same result.
-        for(int i = 0; i < 40; ++i)
+        for(int i = 0; i < JumpScreen.NUM_PLATFORMS; ++i)
         {
             if(platforms[i] == null) continue;
 

@@ -76,8 +76,8 @@ public class Characters
         for(int i = 0; i < numAcc; ++i)
         {
             Accessory acc = accessories[i];
-            // In the wardrobe means owned by no character and not marked with status 2.
-            if(acc.CharID < 0 && acc.status != 2)
+            // In the wardrobe means owned by no character and not lost.
+            if(acc.CharID < 0 && acc.status != Accessory.STATUS_LOST)
             {
                 num++;
             }
@@ -193,8 +193,8 @@ public class Characters
 
             if(!putInHouse)
             {
-                // Status 1 keeps the item off the wardrobe count.
-                newAcc.status = 1;  // on girlfriend... so don't go to wardrobe
+                // STATUS_CHECKLOSE keeps the item off the wardrobe count.
+                newAcc.status = Accessory.STATUS_CHECKLOSE;  // on girlfriend... so don't go to wardrobe
             }
 
             numAcc++;

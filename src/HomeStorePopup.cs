@@ -362,12 +362,12 @@ public class HomeStorePopup : SlideOn
     }
     
     /// <summary>
-    /// Handles input only when state is 2 and no purchase is pending, so a pending IAP blocks every
+    /// Handles input only when state is STATE_IN and no purchase is pending, so a pending IAP blocks every
     /// button, including close.
     /// </summary>
     public void CheckButtonPresses()
     {
-        if (state != 2) {return;}
+        if (state != STATE_IN) {return;}
         
         if (InAppPurchaseManager.Get().CountPendingTransactions() != 0) {return;}
         
@@ -407,7 +407,7 @@ public class HomeStorePopup : SlideOn
                 selectedAffordable = CheckPressedAffordable(selectedLookup);   
                 
                 AddSurePanel();
-                SoundManager.The().PlaySFX(1, 1f);
+                SoundManager.The().PlaySFX(SoundManager.SFX_MEDCOLLECT, 1f);
                 break;   
                 }
             }
@@ -462,7 +462,7 @@ public class HomeStorePopup : SlideOn
             if (negButton != null && negButton.ClickedOnce() && (pressTimer <= 0)) {
                 NegPressed();
                 AddStoreButtons();
-                SoundManager.The().PlaySFX(1, 1f);
+                SoundManager.The().PlaySFX(SoundManager.SFX_MEDCOLLECT, 1f);
             }
         }
     }

@@ -33,7 +33,7 @@ public class MoneyStore : HomeStorePopup
         // nothing.
         if (InAppPurchaseManager.Get().CountPendingTransactions() == 0)
         {
-            SoundManager.The().PlaySFX(5, 1f, true); 
+            SoundManager.The().PlaySFX(SoundManager.SFX_POSITIVE2, 1f, true); 
             InAppPurchaseManager.Get().RequestPurchase("com.priralin.dc2.iap" + idx);  
             sureQuestion.text = "Processing IAP - Please Wait..";
         }
@@ -133,8 +133,8 @@ public class MoneyStore : HomeStorePopup
     
     public override bool PressedIdx(int idx)
     {
-        // Only acts while the popup is fully slid in, when state is 2.
-        if (state != 2) { return false; }
+        // Only acts while the popup is fully slid in, when state is STATE_IN.
+        if (state != STATE_IN) { return false; }
         
         StoreItemInfo info = storeInfos[idx];
         
@@ -175,7 +175,7 @@ public class MoneyStore : HomeStorePopup
                 game.Charm -= mod;
             }
             
-            SoundManager.The().PlaySFX(3, 1f, true);
+            SoundManager.The().PlaySFX(SoundManager.SFX_POSITIVE0, 1f, true);
         
             int chrm = 0; 
             
@@ -278,7 +278,7 @@ public class MoneyStore : HomeStorePopup
                 // The new count is saved right after crediting, so the same units aren't credited
                 // again on the next frame.
                 PlayerPrefs.SetInt(strName + data.itemId, purchasedQuantity);
-                SoundManager.The().PlaySFX(4, 1f, true);
+                SoundManager.The().PlaySFX(SoundManager.SFX_POSITIVE1, 1f, true);
                 Finished();
             }
         }

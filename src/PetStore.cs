@@ -85,7 +85,7 @@ public class PetStore : HomeStorePopup
     
     public override bool PressedIdx(int idx)
     {
-        if (state != 2) { return false; }
+        if (state != STATE_IN) { return false; }
         
         int studs = game.Charm;
         // The type index also serves as the cost argument, so idx has to be a valid type index.
@@ -112,7 +112,7 @@ public class PetStore : HomeStorePopup
                 game.Charm -= mod;
             }
             
-            SoundManager.The().PlaySFX(3, 1f, true);
+            SoundManager.The().PlaySFX(SoundManager.SFX_POSITIVE0, 1f, true);
             // A successful buy closes the popup and fades the mall back to home.
             StartSlideOut();
             

@@ -24,8 +24,8 @@ public class SoundManager : MonoBehaviour
 	float playingVolume = 0.6f ;
 	float changeVolume = -1.0f, fadeSpeed = 0.2f ;
 
-	AudioClip[] voiceParts = new AudioClip[4] ;
-	int[] numVoices = new int[4] ;
+	AudioClip[] voiceParts = new AudioClip[NUM_PARTS] ;
+	int[] numVoices = new int[NUM_PARTS] ;
 	public const int PART_WELCOME = 0 ;
 	public const int PART_SHOP = 1 ;
 	public const int PART_INTRO = 2 ;
@@ -34,7 +34,7 @@ public class SoundManager : MonoBehaviour
 	float voiceCountdown = -1.0f, suddenVoiceCountdown = -1.0f ;
 	int forceIdx = 0 ;
 
-	AudioClip[] sfxs = new AudioClip[7] ;
+	AudioClip[] sfxs = new AudioClip[NUM_SFX] ;
 	public const int SFX_SMALLCOLLECT = 0 ;
 	public const int SFX_MEDCOLLECT = 1 ;
 	public const int SFX_LARGECOLLECT = 2 ;

@@ -1423,12 +1423,12 @@ public game()
     /// </summary>
     public static UISpriteHelper[] CreateNewStars(int person, int level, int screen)
     {
-        UISpriteHelper[] stars = new UISpriteHelper[3];
+        UISpriteHelper[] stars = new UISpriteHelper[MAX_STARS];
 
         // must be 5, 10, 15 levels before possible
         int starN = level / 5;
-        if(starN > 3)
-            starN = 3;
+        if(starN > MAX_STARS)
+            starN = MAX_STARS;
 
         for(int i = 0; i < MAX_STARS; i++)
         {
