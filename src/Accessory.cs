@@ -79,17 +79,17 @@ public class Accessory : UISpriteHelper
 		{
 			// Stat areas are packed as decimal digits, one digit per stat, from 1 to 4 distinct
 			// areas. Picking 1 and 3 gives 1 + 100 = 101.
-			int frc = UnityEngine.Random.Range(1, 5);
+			int numAreas = UnityEngine.Random.Range(1, 5);
 
 			int val = 0;
 			bool[] selected = new bool[] {false, false, false, false};
-			int dir;
+			int picked;
 			
-			for(dir = 0; dir < frc; dir++)
+			for(picked = 0; picked < numAreas; picked++)
 			{
 				int idx = UnityEngine.Random.Range(0, 4);
 				
-				// Re-rolls until an unused slot comes up; this ends because frc never exceeds 4.
+				// Re-rolls until an unused slot comes up; this ends because numAreas never exceeds 4.
 				while(selected[idx])
 				{
 					idx = UnityEngine.Random.Range(0, 4);
@@ -98,15 +98,15 @@ public class Accessory : UISpriteHelper
 				selected[idx] = true;
 			}
 			
-			int tmp = 1;
+			int digit = 1;
 			for(int i = 0; i < 4; i++)
 			{
 				if(selected[i])
 				{
-					val += tmp;
+					val += digit;
 				}
 
-				tmp *= 10;
+				digit *= 10;
 			}
 			
 			PlayerPrefs.SetInt("Acc_Areas_" + listID, val);

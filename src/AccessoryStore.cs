@@ -34,15 +34,15 @@ public class AccessoryStore : HomeStorePopup
 
     public override bool CheckPressedAffordable(int idx)
     {
-        int studs = game.Charm;
+        int balance = game.Charm;
         int mod = storeInfos[idx].cost;
 
         if (mod < 0) {
-            studs = game.Love;
+            balance = game.Love;
             mod = -mod;
         }
 
-        return (mod <= studs);
+        return (mod <= balance);
     }
 
     public override bool PressedIdx(int idx)

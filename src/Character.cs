@@ -275,7 +275,7 @@ public class Character : UISpriteHelper
 	{
 		get
 		{
-			float currentEnergy = PlayerPrefs.GetFloat("Last_FedValue_" + charId, 0f);
+			float currentFed = PlayerPrefs.GetFloat("Last_FedValue_" + charId, 0f);
 			
 			if(!PlayerPrefs.HasKey("Last_FedSet_" + charId))
 			{
@@ -287,11 +287,11 @@ public class Character : UISpriteHelper
 			int currMins = game.GetMinutesFromTick();
 			
 			float minsPassed = (float)(currMins - lastSetMins);
-			float energyChange = minsPassed * FEDBAR_PER_MIN;
+			float fedChange = minsPassed * FEDBAR_PER_MIN;
 
 			// Fed drains over time: 600 minutes at 1/1200 per minute takes off 0.5, with a floor
 			// of 0.
-			float result = currentEnergy - energyChange;
+			float result = currentFed - fedChange;
 			
 			if(result > 1f)
 			{
@@ -320,7 +320,7 @@ public class Character : UISpriteHelper
 	{
 		get
 		{
-			float currentEnergy = PlayerPrefs.GetFloat("Last_FunValue_" + charId, 0f);
+			float currentFun = PlayerPrefs.GetFloat("Last_FunValue_" + charId, 0f);
 			
 			if(!PlayerPrefs.HasKey("Last_FunSet_" + charId))
 			{
@@ -332,9 +332,9 @@ public class Character : UISpriteHelper
 			int currMins = game.GetMinutesFromTick();
 			
 			float minsPassed = (float)(currMins - lastSetMins);
-			float energyChange = minsPassed * FUNBAR_PER_MIN;
+			float funChange = minsPassed * FUNBAR_PER_MIN;
 
-			float result = currentEnergy - energyChange;
+			float result = currentFun - funChange;
 			
 			if(result > 1f)
 			{
@@ -591,14 +591,14 @@ public class Character : UISpriteHelper
 		}
 		else if(chance < high)
 		{
-			int rndPigs = UnityEngine.Random.Range(RemoteConfig.data.minPresentCharm, RemoteConfig.data.maxPresentCharm + 1);
-			return rndPigs;
+			int rndCharm = UnityEngine.Random.Range(RemoteConfig.data.minPresentCharm, RemoteConfig.data.maxPresentCharm + 1);
+			return rndCharm;
 		}
 		else
 		{
-			int rndCharm = UnityEngine.Random.Range(RemoteConfig.data.minPresentPigs, RemoteConfig.data.maxPresentPigs + 1);
-			givenLove += rndCharm;
-			return -rndCharm;
+			int rndPigs = UnityEngine.Random.Range(RemoteConfig.data.minPresentPigs, RemoteConfig.data.maxPresentPigs + 1);
+			givenLove += rndPigs;
+			return -rndPigs;
 		}
 	}
 

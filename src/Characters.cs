@@ -145,8 +145,8 @@ public class Characters
         
         if(PlayerPrefs.HasKey(pref + fr))
         {
-            int pc = PlayerPrefs.GetInt(pref + fr);
-            PlayerPrefs.SetInt(pref + to, pc);
+            int value = PlayerPrefs.GetInt(pref + fr);
+            PlayerPrefs.SetInt(pref + to, value);
             PlayerPrefs.DeleteKey(pref + fr);
         }
     }
@@ -157,8 +157,8 @@ public class Characters
         
         if(PlayerPrefs.HasKey(pref + fr))
         {
-            float pc = PlayerPrefs.GetFloat(pref + fr);
-            PlayerPrefs.SetFloat(pref + to, pc);
+            float value = PlayerPrefs.GetFloat(pref + fr);
+            PlayerPrefs.SetFloat(pref + to, value);
             PlayerPrefs.DeleteKey(pref + fr);
         }
     }

@@ -79,7 +79,7 @@ public class HomeStorePopup : SlideOn
         Priralin.UIControl_Container storePan = UISystem.CreateControl<UIControl_Container>(name);
         Priralin.UIControl_DrawCall dc = storePan.FindControl<UIControl_DrawCall>("item_texture", true);
         
-        Priralin.UIControl_Label nameText = storePan.FindControl<UIControl_Label>("itemcost", true);
+        Priralin.UIControl_Label costText = storePan.FindControl<UIControl_Label>("itemcost", true);
         
         
         dc.MakeInfoUnique();
@@ -94,7 +94,7 @@ public class HomeStorePopup : SlideOn
         }
         else if (cost < 0) {
        
-            nameText.text = "" + (-cost);
+            costText.text = "" + (-cost);
             UIControl_Sprite currSprite = storePan.FindControl<UIControl_Sprite>("currencySprite", true);
             currSprite.MakeInfoUnique();
             currSprite.info.spriteId = "Atlas_PocketMoney";
@@ -105,7 +105,7 @@ public class HomeStorePopup : SlideOn
         }
         else
         {
-            nameText.text = "" + cost;
+            costText.text = "" + cost;
             
             // A positive cost is in Charm, so when it can't be afforded the question offers a
             // trade if game.CanTrade allows one.
@@ -149,9 +149,9 @@ public class HomeStorePopup : SlideOn
         }
         else if (cost < 0) {
        
-            Priralin.UIControl_Label nameText = button.FindControl<UIControl_Label>("itemcost", true);
+            Priralin.UIControl_Label costText = button.FindControl<UIControl_Label>("itemcost", true);
       
-            nameText.text = "" + (-cost);
+            costText.text = "" + (-cost);
             
             UIControl_Sprite currSprite = button.FindControl<UIControl_Sprite>("currencySprite", true);
             currSprite.MakeInfoUnique();
@@ -159,9 +159,9 @@ public class HomeStorePopup : SlideOn
         }
         else
         {
-            Priralin.UIControl_Label nameText = button.FindControl<UIControl_Label>("itemcost", true);
+            Priralin.UIControl_Label costText = button.FindControl<UIControl_Label>("itemcost", true);
         
-            nameText.text = "" + cost;
+            costText.text = "" + cost;
         }
         
         dc.info.customTexture = path;

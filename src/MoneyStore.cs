@@ -55,21 +55,21 @@ public class MoneyStore : HomeStorePopup
         if (area == 2) {
             
             string name = "Restore";
-            string level2 = "";
-            string name2 = "Purchases";
+            string levelValue = "";
+            string costName = "Purchases";
             string cost = "";
             
             UIControl_Label levelTitle = button.FindControl<UIControl_Label>("levelTitle", true);
             levelTitle.text = name;
     
             UIControl_Label levelText = button.FindControl<UIControl_Label>("levelText", true);
-            levelText.text = level2;
+            levelText.text = levelValue;
     
             UIControl_Label costTitle = button.FindControl<UIControl_Label>("costTitle", true);
-            costTitle.text = name2;
+            costTitle.text = costName;
             
-            UIControl_Label nameText = button.FindControl<UIControl_Label>("itemcost", true);
-            nameText.text = cost;
+            UIControl_Label costText = button.FindControl<UIControl_Label>("itemcost", true);
+            costText.text = cost;
         }
         else if (area == 1) {
             UIControl_Label levelTitle = button.FindControl<UIControl_Label>("levelTitle", true);
@@ -82,8 +82,8 @@ public class MoneyStore : HomeStorePopup
         
             
             string name = "Not";
-            string level2 = "Availaible";
-            string name2 = "Try Later";
+            string levelValue = "Availaible";
+            string costName = "Try Later";
             string cost = "";
             
                 // Keeps the "Not Availaible / Try Later" text when the store has no data for this
@@ -91,25 +91,25 @@ public class MoneyStore : HomeStorePopup
                 InAppPurchaseItemData itemData = InAppPurchaseManager.Get().GetAvailableItemData(id);
                 if (itemData != null) {
                         
-                    string num3 = "" + (game.GetCoinsForIAP(id));
+                    string coins = "" + (game.GetCoinsForIAP(id));
                     
                     name = "" + itemData.title;
-                    level2 = "" + itemData.currency + " " + itemData.price;
-                    name2 = "Gives";
-                    cost = "" + num3;
+                    levelValue = "" + itemData.currency + " " + itemData.price;
+                    costName = "Gives";
+                    cost = "" + coins;
                 } 
             
             UIControl_Label levelTitle = button.FindControl<UIControl_Label>("levelTitle", true);
             levelTitle.text = name;
     
             UIControl_Label levelText = button.FindControl<UIControl_Label>("levelText", true);
-            levelText.text = level2;
+            levelText.text = levelValue;
     
             UIControl_Label costTitle = button.FindControl<UIControl_Label>("costTitle", true);
-            costTitle.text = name2;
+            costTitle.text = costName;
             
-            UIControl_Label nameText = button.FindControl<UIControl_Label>("itemcost", true);
-            nameText.text = cost;
+            UIControl_Label costText = button.FindControl<UIControl_Label>("itemcost", true);
+            costText.text = cost;
         }
     }
     
@@ -155,18 +155,18 @@ public class MoneyStore : HomeStorePopup
             return true;
         }
        
-        int studs = game.Charm;
+        int balance = game.Charm;
         int cost = info.cost;
         int mod = cost;
         
         if (mod < 0) {
-            studs = game.Love;
+            balance = game.Love;
             mod = -mod;
         }
         
         // If the balance is short, nothing is charged or credited, but true is still returned so
         // the list rebuilds.
-        if (mod <= studs) {
+        if (mod <= balance) {
             
             if (cost < 0) {
                 game.Love -= mod;
@@ -217,7 +217,7 @@ public class MoneyStore : HomeStorePopup
             return true;
         }
         
-        int studs = game.Charm;
+        int balance = game.Charm;
         int cost = info.cost;
         int mod = cost;
         
@@ -227,11 +227,11 @@ public class MoneyStore : HomeStorePopup
         }
         
         if (mod < 0) {
-            studs = game.Love;
+            balance = game.Love;
             mod = -mod;
         }
         
-        return (mod <= studs);
+        return (mod <= balance);
     }
     
     public override void FinishedSlideIn()
@@ -256,9 +256,9 @@ public class MoneyStore : HomeStorePopup
     /// </summary>
     public override void Update(float elapsed)
     {
-        string strName = "";
+        string keyPrefix = "";
         if (Application.platform == RuntimePlatform.Android) {
-            strName = "GAME_";
+            keyPrefix = "GAME_";
         }
         
         int num = InAppPurchaseManager.Get().GetAvailableItemCount();
@@ -266,18 +266,18 @@ public class MoneyStore : HomeStorePopup
         for (int i = 0; i < num; i++) {
             InAppPurchaseItemData data = InAppPurchaseManager.Get().GetAvailableItemData(i);
             int purchasedQuantity = InAppPurchaseManager.Get().GetPurchasedQuantity(data.itemId);
-            int prefsQ = PlayerPrefs.GetInt(strName + data.itemId, 0);
+            int prefsQ = PlayerPrefs.GetInt(keyPrefix + data.itemId, 0);
             
             if (prefsQ < purchasedQuantity) {
     
                 // If the store reports 3 and PlayerPrefs has 1, that's 2 new units, so Love goes
                 // up by 2 × coins for the item.
-                int num2 = purchasedQuantity - prefsQ;
+                int newUnits = purchasedQuantity - prefsQ;
                 
-                game.Love += num2 * game.GetCoinsForIAP(i);
+                game.Love += newUnits * game.GetCoinsForIAP(i);
                 // The new count is saved right after crediting, so the same units aren't credited
                 // again on the next frame.
-                PlayerPrefs.SetInt(strName + data.itemId, purchasedQuantity);
+                PlayerPrefs.SetInt(keyPrefix + data.itemId, purchasedQuantity);
                 SoundManager.The().PlaySFX(SoundManager.SFX_POSITIVE1, 1f, true);
                 Finished();
             }

@@ -45,8 +45,8 @@ public class PetStore : HomeStorePopup
         
         
         if (ch.options.GetCurrentCost(chIdx) < 0) {
-            Priralin.UIControl_Label nameText = button.FindControl<UIControl_Label>("costTitle", true);
-            nameText.text = "Love";
+            Priralin.UIControl_Label costTitle = button.FindControl<UIControl_Label>("costTitle", true);
+            costTitle.text = "Love";
       
             Priralin.UIControl_Label costText = button.FindControl<UIControl_Label>("itemcost", true);
             costText.text = "" + (-ch.options.GetCurrentCost(chIdx));
@@ -57,8 +57,8 @@ public class PetStore : HomeStorePopup
         }
         else
         {
-            Priralin.UIControl_Label nameText = button.FindControl<UIControl_Label>("costTitle", true);
-            nameText.text = "Charm";
+            Priralin.UIControl_Label costTitle = button.FindControl<UIControl_Label>("costTitle", true);
+            costTitle.text = "Charm";
       
             Priralin.UIControl_Label costText = button.FindControl<UIControl_Label>("itemcost", true);
             costText.text = "" + ch.options.GetCurrentCost(chIdx);
@@ -75,31 +75,31 @@ public class PetStore : HomeStorePopup
     
     public void SetRarityText(Priralin.UIControl_Container button, CharacterType ch)
     {
-        UIControl_Label levelText = button.FindControl<UIControl_Label>("levelTitle", true);
+        UIControl_Label levelTitle = button.FindControl<UIControl_Label>("levelTitle", true);
           
-        levelText.text = ch.options.GetNextName(ch.typeId);
+        levelTitle.text = ch.options.GetNextName(ch.typeId);
        
-        UIControl_Label levelText2 = button.FindControl<UIControl_Label>("levelText", true);
-        levelText2.text = "Needs";
+        UIControl_Label levelText = button.FindControl<UIControl_Label>("levelText", true);
+        levelText.text = "Needs";
     }
     
     public override bool PressedIdx(int idx)
     {
         if (state != STATE_IN) { return false; }
         
-        int studs = game.Charm;
+        int balance = game.Charm;
         // The type index also serves as the cost argument, so idx has to be a valid type index.
         int cost = Characters.The().types[idx].options.GetCurrentCost(idx);
         int mod = cost;
         
         if (mod < 0) {
-            studs = game.Love;
+            balance = game.Love;
             mod = -mod;
         }
         
         // The character is created before the charge, and both happen only when the balance covers
         // the cost.
-        if (mod <= studs) {
+        if (mod <= balance) {
         
             game.CreateNewCharacter(idx, Characters.The().types[idx].options.GetNextName(idx));
             EtceteraWrapper.ShowPrompt("Name your date", Characters.The().ownedTail.name);
@@ -124,17 +124,17 @@ public class PetStore : HomeStorePopup
     
     public override bool CheckPressedAffordable(int idx)
     {
-        int studs = game.Charm;
+        int balance = game.Charm;
         
         int cost = Characters.The().types[idx].options.GetCurrentCost(idx);
         int mod = cost;
         
         if (mod < 0) {
-            studs = game.Love;
+            balance = game.Love;
             mod = -mod;
         }
         
-        return (mod <= studs);
+        return (mod <= balance);
     }
     
     public override void AddSurePanel()
@@ -172,33 +172,33 @@ public class PetStore : HomeStorePopup
         // 4.
         int num = Characters.The().topTypeIdx+1;
         
-        int num2 = 0;
+        int numButtons = 0;
         for (int p = 0; p < num; p++) {
             CharacterType cT = Characters.The().types[p];
             
             if (cT.options.type == areaNames[area]) {
-                num2++;
+                numButtons++;
             }
         }
         
-        buttonLookups = new int[num2];
-        num2 = 0;
+        buttonLookups = new int[numButtons];
+        numButtons = 0;
         for (int p = 0; p < num; p++) {
 
             CharacterType cT = Characters.The().types[p];
             
             if (cT.options.type == areaNames[area]) {
                 
-                UIControl_Container button = root.FindControl<UIControl_Container>("itembutton_" + num2, true);
+                UIControl_Container button = root.FindControl<UIControl_Container>("itembutton_" + numButtons, true);
                 
                 // Unlike the base class, the lookup slot is only filled when a button is created.
                 if (button == null) {
-                    button = CreatePetButton(num2, cT, p);
-                    buttonLookups[num2] = p;
+                    button = CreatePetButton(numButtons, cT, p);
+                    buttonLookups[numButtons] = p;
                     
                     grid.Add(button);
                 }
-                num2++;
+                numButtons++;
             }
         }
         root.DrawCallChanged();

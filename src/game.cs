@@ -291,9 +291,9 @@ public game()
     {
         long ticks = System.DateTime.Now.Ticks;
 
-        double minutes = new System.TimeSpan(ticks).TotalDays;
+        double days = new System.TimeSpan(ticks).TotalDays;
 
-        return (int)minutes;
+        return (int)days;
     }
 
     /// <summary>
@@ -949,13 +949,13 @@ public game()
     /// </summary>
     public static int CalcStarCountSimon(float score, int character)
     {
-        float secondsPerStar = SimonPerStar(character);
+        float scorePerStar = SimonPerStar(character);
         if(PlayerPrefs.GetInt("Cheat_EasyStars", 0) == 1)
         {
-            secondsPerStar = 1;
+            scorePerStar = 1;
         }
         
-        int stars = (int)(score/secondsPerStar);
+        int stars = (int)(score/scorePerStar);
         stars = Mathf.Min(MAX_STARS, stars);
         
         return stars;
@@ -967,13 +967,13 @@ public game()
 	/// </summary>
 	public static int CalcStarCountHeight(float height, int character)
 	{
-		float secondsPerStar = HeightPerStar(character);
+		float heightPerStar = HeightPerStar(character);
 		if(PlayerPrefs.GetInt("Cheat_EasyStars", 0) == 1)
 		{
-			secondsPerStar = 1;
+			heightPerStar = 1;
 		}
 
-		int stars = (int)(height/secondsPerStar);
+		int stars = (int)(height/heightPerStar);
         stars = Mathf.Min(MAX_STARS, stars);
 
 		return stars;
@@ -985,13 +985,13 @@ public game()
 	/// </summary>
 	public static int CalcStarCountDist(float dist, int character)
 	{
-		float secondsPerStar = DistPerStar(character);
+		float distPerStar = DistPerStar(character);
 		if(PlayerPrefs.GetInt("Cheat_EasyStars", 0) == 1)
 		{
-			secondsPerStar = 1;
+			distPerStar = 1;
 		}
 		
-		int stars = (int)(dist/secondsPerStar);
+		int stars = (int)(dist/distPerStar);
         stars = Mathf.Min(MAX_STARS, stars);
         
 		return stars;
