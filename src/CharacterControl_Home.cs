@@ -52,7 +52,7 @@ public class CharacterControl_Home : CharacterControl
         {
             UpdateCharPos();
             theChar.StartRendering(true, 5);
-            timer = (float)UnityEngine.Random.Range(minStillTime, maxStillTime);
+            timer = UnityEngine.Random.Range(minStillTime, maxStillTime);
         }
         thoughtTimer = UnityEngine.Random.Range(2.0f, MAX_THOUGHT_TIME / 2);
     }

@@ -232,8 +232,6 @@ public class CharacterControl_Jump : CharacterControl
         Vector2 centre = new Vector2(X_POS * (float)Screen.width, (1-position.y) * (float)Screen.height);
         Vector2 screenPos = centre + rotatedOffset;
 
-        Rect OldPos = new Rect(screenPos.x-size, screenPos.y-size, 2*size, 2*size);
-
         theChar.position = new Vector2(screenPos.x / (float)Screen.width, screenPos.y / (float)Screen.height + skateHeightOffset);
         theChar.rotation = rotation;
     }

@@ -177,11 +177,7 @@ public class MoneyStore : HomeStorePopup
             
             SoundManager.The().PlaySFX(SoundManager.SFX_POSITIVE0, 1f, true);
         
-            int chrm = 0; 
-            
-            chrm = GetCharm(info);
-            
-            game.Charm += chrm;
+            game.Charm += GetCharm(info);
         }
         
         return true;

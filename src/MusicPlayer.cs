@@ -57,7 +57,7 @@ public class MusicPlayer : MonoBehaviour
 		if (instance == null)
 		{
 			GameObject obj = new GameObject("MusicPlayer");
-			instance = obj.AddComponent<MusicPlayer>() as MusicPlayer;
+			instance = obj.AddComponent<MusicPlayer>();
 			
 			instance.audioSource = obj.AddComponent<AudioSource>();
 		}

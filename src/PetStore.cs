@@ -234,9 +234,7 @@ public class PetStore : HomeStorePopup
             string helpText = "Here you can find the available\nDates to charm. You can\nonly attract one in each tab at\nthe moment but start collecting\nCharm and Love and\neventually you'll get more!";
 
           
-            HelpPop popAmb = new HelpPop (this, "Pulling At The Bar", helpText);
-        
-            extraPopup = popAmb;
+            extraPopup = new HelpPop (this, "Pulling At The Bar", helpText);
         }
     }
     

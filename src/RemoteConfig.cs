@@ -42,8 +42,7 @@ public static class RemoteConfig
 			return null;
 		}
 
-		ConfigData tmp = TryParse(json);
-		return tmp;
+		return TryParse(json);
 	}
 
 	private static ConfigData TryParse(string json)

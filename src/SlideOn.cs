@@ -33,7 +33,7 @@ public class SlideOn : Messenger {
 		root = UISystem.CreateControl<UIControl_Container>(rootName);
 		root.MakeInfoUnique() ;
 		RootCreated() ;
-		((UIControl_Container)game.The.ui).Add<UIControl_Container>(root, true, -1) ;
+		game.The.ui.Add<UIControl_Container>(root, true, -1) ;
 	}
 	
 	public virtual void RootCreated()
@@ -56,7 +56,7 @@ public class SlideOn : Messenger {
 	{
 		if (root != null)
 		{
-			((UIControl_Container)game.The.ui).Remove(root) ;
+			game.The.ui.Remove(root) ;
 		}
 		
 		root = null ;
@@ -157,7 +157,7 @@ public class SlideText : SlideOn {
 		base.AddControls() ;
 		// Expects a label named message_text somewhere in the UI tree once the root has been
 		// added.
-		textLabel = ((UIControl_Container)game.The.ui).FindControl<UIControl_Label>("message_text", true) ;
+		textLabel = game.The.ui.FindControl<UIControl_Label>("message_text", true) ;
 		textLabel.text = text ;
 	}
 	public override void FinishedSlideIn() 

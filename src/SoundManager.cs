@@ -130,8 +130,6 @@ public class SoundManager : MonoBehaviour
 
 	public void ChangeVolume(float vol, float spd)
 	{
-		float multiplier = 1.0f ;
-		vol *= multiplier ;
 		fadeSpeed = spd ;
 		// Any volume other than the current one is accepted, and CheckBackgroundFade carries out
 		// the ramp.
@@ -141,8 +139,6 @@ public class SoundManager : MonoBehaviour
 
 	public void PlayBackground(int idx, float fadetime, float vol, bool loop)
 	{
-		float multiplier = 1.0f ;
-		vol *= multiplier ;
 		if (game.SOUND_OFF || game.MUSIC_OFF)
 			return ;
 
@@ -223,7 +219,6 @@ public class SoundManager : MonoBehaviour
 		if (game.SOUND_OFF)
 			return ;
 
-		float multiplier = 1.0f ;
 		if (playingVoice.isPlaying)
 			playingVoice.Stop() ;
 		

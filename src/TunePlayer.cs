@@ -33,7 +33,7 @@ public class TunePlayer : MonoBehaviour
 		if (instance == null)
 		{
 			GameObject obj = new GameObject("TunePlayer");
-			instance = obj.AddComponent<TunePlayer>() as TunePlayer;
+			instance = obj.AddComponent<TunePlayer>();
 			
 			for (int i = 0 ; i < NUM_SOURCES ; i ++)
 			{

@@ -457,7 +457,7 @@ public game()
 
         //Draw Calls
         ui = UISystem.CreateControl<UIControl_DrawCall>("rootDrawCall");
-        (uiRoot).Add(ui);
+        uiRoot.Add(ui);
 
         UISpriteHelper.uiRoot = The.ui;
     }
