@@ -1122,7 +1122,7 @@ public game()
             control.SetUVs(new UnityEngine.Vector2(off, 0), new Vector2(1-off, 1));
         }else{
             // we're too narrow, add to the left/right
-            float outH = inWid * outAspect; // width of rectangle in inputs
+            float outH = inWid * outAspect; // height of rectangle in inputs
 
             float off = 0.5f * ((inHeight - outH)/inHeight);
 
