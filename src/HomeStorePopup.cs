@@ -362,8 +362,8 @@ public class HomeStorePopup : SlideOn
     }
     
     /// <summary>
-    /// Handles input only when state is STATE_IN and no purchase is pending, so a pending IAP blocks every
-    /// button, including close.
+    /// Handles input only when state is STATE_IN and no purchase is pending, so a pending IAP blocks
+    /// every button, including close.
     /// </summary>
     public void CheckButtonPresses()
     {
